@@ -1,0 +1,51 @@
+using JuryApp.Core.Interfaces;
+using Android.App;
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+using Java.Interop;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Java.Lang;
+using Android.Util;
+
+namespace JuryApp.Droid.Localization
+{
+	public class Locale_Android : Core.Interfaces.ILocale
+	{
+		public void SetLocale()
+		{
+			Java.Util.Locale androidLocale = Java.Util.Locale.Default;
+			// A Java locale such as "en_US" becomes the .NET culture name "en-US".
+			var netLanguage = androidLocale.ToString().Replace("_", "-");
+			var ci = new CultureInfo(netLanguage);
+			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
+			System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
+		}
+		/// <summary>
+		/// This sets the thread cultures exactly as SetLocale does, then returns the culture.
+		/// </summary>
+		public CultureInfo GetCurrent()
+		{
+			Java.Util.Locale androidLocale = Java.Util.Locale.Default;
+			var netLanguage = androidLocale.ToString().Replace("_", "-");
+			var ci = new CultureInfo(netLanguage);
+			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
+			System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
+			System.Console.WriteLine("thread:  " + System.Threading.Thread.CurrentThread.CurrentCulture);
+			System.Console.WriteLine("threadui:" + System.Threading.Thread.CurrentThread.CurrentUICulture);
+			return ci;
+		}
+
+		public void CloseAndroidApplication()
+		{
+			// Forms.Context is an Activity here. FinishAffinity closes it and every activity below
+			// it in the same task.
+			var context = (Activity)Forms.Context as Activity;
+
+			context.FinishAffinity();
+		}
+	}
+}

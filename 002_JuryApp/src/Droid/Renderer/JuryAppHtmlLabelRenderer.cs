@@ -1,0 +1,35 @@
+using Android.Content;
+using Android.OS;
+using Android.Text;
+using Android.Text.Method;
+using Android.Views;
+using JuryApp.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace JuryApp.Droid.Renderer
+{
+    public class JuryAppHtmlLabelRenderer : LabelRenderer
+    {
+        public JuryAppHtmlLabelRenderer(Context context) : base(context)
+        {
+
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Label> e)
+        {
+            base.OnElementChanged(e);
+            // The overload that takes options exists only from API 24. Older versions use the
+            // single-argument form.
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
+            {
+                // ModeCompact separates block elements with single line breaks.
+                Control.TextFormatted = Android.Text.Html.FromHtml(Element.Text, FromHtmlOptions.ModeCompact);
+            }
+            else
+            {
+                Control.TextFormatted = Android.Text.Html.FromHtml(Element.Text);
+            }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using Android.Content;
+using Android.Graphics;
+using Android.Widget;
+using JuryApp.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace JuryApp.Droid.Renderer
+{
+class JurySearchBarRenderer : SearchBarRenderer
+    {
+        public JurySearchBarRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.SearchBar> e)
+        {
+            base.OnElementChanged(e);
+            if (Control != null)
+            {
+                var element = e.NewElement;
+                var searchBar = element as JurySearchBar;
+                if (searchBar != null)
+                {
+                    var searchbarLineColor = searchBar.SearchBarLineColor;
+                    var searchView = (SearchView)Control;
+                    // These SearchView parts have no public accessor, so they are found by their
+                    // platform id names.
+                    var plateId = ((SearchView)Control).Context.Resources.GetIdentifier("android:id/search_plate", null, null);
+                    var searchPlate = searchView.FindViewById(plateId);
+
+                    var searchIcon = (ImageView)((SearchView)Control).FindViewById(((SearchView)Control).Resources.GetIdentifier("android:id/search_mag_icon", null, null));
+                    searchIcon.SetImageResource(Resource.Drawable.icon_seach);
+
+                    // The plate background is made transparent, then tinted with
+                    // SearchBarLineColor.
+                    searchPlate.SetBackgroundColor(Android.Graphics.Color.Transparent);
+
+                    searchPlate.Background.SetColorFilter(searchbarLineColor.ToAndroid(), PorterDuff.Mode.Multiply);
+
+                    var closebtnId = ((SearchView)Control).Context.Resources.GetIdentifier("android:id/search_close_btn", null, null);
+                    var btnX = searchView.FindViewById(closebtnId);
+                    // The close button clears the text. When SearchOnCancelClick is set, it also
+                    // runs SearchCommand, so the empty query is searched.
+                    btnX.Click += delegate
+                    {
+                        searchBar.Text = string.Empty;
+                        if (searchBar.SearchOnCancelClick)
+                        {
+                            searchBar.SearchCommand?.Execute(searchBar.SearchCommandParameter);
+                        }
+                    };
+                }
+
+            }
+
+
+        }
+    }
+}

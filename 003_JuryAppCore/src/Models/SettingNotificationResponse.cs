@@ -1,0 +1,9 @@
+namespace JuryApp.Core.Models
+{
+    /// <summary>
+    /// Carries only the base reply fields.
+    /// </summary>
+    public class SettingNotificationResponse : BaseResponse
+    {
+    }
+}
