@@ -15,6 +15,7 @@ namespace JuryApp.Core.Common
         iPhoneXR,
         iPhoneX,
         iPhoneXSMax,
+        ANDROID_TAB,
         Unknown
     }
 }

@@ -279,7 +279,7 @@ namespace JuryApp.Core.Models
         {
             get
             {
-                return JurorList?.Where(j=> j.VoteToUserRole == (int)VoteUserRoleEnum.Plaintiff).ToList() ?? new List<Juror>();
+                return JurorList?.Where(j=> j.VoteToUserRole == (int)UserRoles.Plaintiff).ToList() ?? new List<Juror>();
             }
         }
 
@@ -287,7 +287,7 @@ namespace JuryApp.Core.Models
         {
             get
             {
-                return JurorList?.Where(j=> j.VoteToUserRole == (int)VoteUserRoleEnum.Defendant).ToList() ?? new List<Juror>();
+                return JurorList?.Where(j=> j.VoteToUserRole == (int)UserRoles.Defendant).ToList() ?? new List<Juror>();
             }
         }
 

@@ -30,10 +30,10 @@ namespace JuryApp.Core.Models
             }
         }
 
-        public Filter(int id, string name, bool isSelected = false)
+        public Filter(int filterId, string filterName, bool isSelected = false)
         {
-            this.FilterId = id;
-            this.FilterName = name;
+            this.FilterId = filterId;
+            this.FilterName = filterName;
             this.IsSelected = isSelected;
         }
     }

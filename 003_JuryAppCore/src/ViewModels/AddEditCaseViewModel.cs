@@ -1104,7 +1104,7 @@ namespace JuryApp.Core.ViewModels
                 CaseDescription = Case.CaseDetails,
                 IsPrivate = Case.IsPrivateCase,
                 TimeFrameForVoting = TimeFrame,
-                Rebuttal = Case.Rebuttal,
+                Rebuttal = Case._rebuttal,
             };
             if (IsUserJuror)
             {

@@ -6,7 +6,6 @@ using JuryApp.Core.Common;
 using JuryApp.Core.Services;
 using Xamarin.Forms;
 using JuryApp.Core.ResourceFiles;
-using Plugin.DeviceInfo;
 using JuryApp.Core.Interfaces;
 using JuryApp.Core.Helpers;
 

@@ -244,10 +244,9 @@ namespace JuryApp.Core.ViewModels
 
             if (response?.IsSuccess == true && response?.Data != null)
             {
-                // Case is replaced but NotifyCaseRelatedPropertiesChanged is not called here, so
-                // derived properties such as the vote flags raise no change of their own.
                 Case = response.Data;
                 SetDcoumentList(response.Data);
+                NotifyCaseRelatedPropertiesChanged();
             }
             else if (isBackgroundFetch)
             {

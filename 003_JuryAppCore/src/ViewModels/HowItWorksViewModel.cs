@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using Plugin.FacebookClient;
-using Plugin.FacebookClient.Abstractions;
 using Xamarin.Forms;
 using JuryApp.Core.Common;
 using JuryApp.Core.Helpers;

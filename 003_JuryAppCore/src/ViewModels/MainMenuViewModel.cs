@@ -154,8 +154,8 @@ namespace JuryApp.Core.ViewModels
         private void InitMenuItemList()
         {
 			// My Cases is selected at start only for a logged-in user past first login. All Cases
-			// is selected at start when logged out. How It Works is selected whenever My Cases is
-			// not.
+			// is selected at start when logged out. How It Works is selected at a logged-in user's
+			// first login.
 			var userAllowed = false;
 			if ((Settings.IsLoggedIn) && !Settings.IsFirstLogin)
 			{
@@ -211,12 +211,10 @@ namespace JuryApp.Core.ViewModels
                     MenuItems.HowItWorks,
                     AppResources.HowItWorks,
                     "icn_how",
-                    !userAllowed,
+                    Settings.IsLoggedIn && !userAllowed,
                     0
                     )
             };
-            // With the start flags set above, this can find more than one item (logged out) and
-            // takes the first.
             _currentSelectedMenuItem = MenuItemList.FirstOrDefault(m => m.IsSelected);
         }
 

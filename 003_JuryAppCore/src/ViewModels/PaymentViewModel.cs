@@ -300,9 +300,7 @@ namespace JuryApp.Core.ViewModels
             IsBusy = true;
             try
             {
-                // popCurrentPage: true replaces this page, so the plan choice is lost when the
-                // user comes back.
-                await Page.NavigateTo(Common.PageEnum.PrivacyAndTerms, isPrivacyPolicy: false, popCurrentPage: true);
+                await Page.NavigateTo(Common.PageEnum.PrivacyAndTerms, false, true);
             }
             catch (Exception ex)
             {
@@ -322,7 +320,7 @@ namespace JuryApp.Core.ViewModels
             IsBusy = true;
             try
             {
-                await Page.NavigateTo(Common.PageEnum.PrivacyAndTerms, isPrivacyPolicy: true, popCurrentPage: true);
+                await Page.NavigateTo(Common.PageEnum.PrivacyAndTerms, true, true);
             }
             catch (Exception ex)
             {

@@ -510,6 +510,7 @@ namespace JuryApp.Core.ViewModels
             this.RegisterCommand = new Command(async () => await this.ExecuteRegisterCommand(), () => this.CanExecuteCommand());
             this.AlreadyHaveAnAccountCommand = new Command(async () => await this.ExecuteAlreadyHaveAnAccountCommand());
             this.TermsAndConditionsCommand = new Command(async () => await this.ExecuteTermsAndConditionsCommand());
+            this.PrivacyPolicyCommand = new Command(async () => await this.ExecutePrivacyPolicyCommand());
             this.OnPrivateCaseSelectedCommand = new Command(() => this.OnAvailableAsJurorForPrivateCaseChanged());
             this.OnPublicCaseSelectedCommand = new Command(() => this.OnAvailableAsJurorForPublicCaseChanged());
             this.SkipRegistrationCommand = new Command(() => this.OnSkipRegistrationExecuted());
