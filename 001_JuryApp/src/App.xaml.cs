@@ -29,7 +29,7 @@ namespace JuryApp
             try
             {
                 InitializeComponent();
-                Localization.SetLocale();
+                DependencyService.Get<ILocale>().SetLocale();
                 AppResources.Culture = DependencyService.Get<ILocale>().GetCurrent();
                 Styles.LoadStyles();
                 Settings.IsFirstLogin = false;
@@ -42,13 +42,12 @@ namespace JuryApp
                     if (Settings.AppVersion == null || Settings.AppVersion == string.Empty)
                     {
                         // Blocking with Wait keeps construction from going on until the
-                        // first-install database setup returns, so the login or menu page below
-                        // never runs before it. Only the lambda is awaited, not the task
-                        // InitializeAsync returns, so its asynchronous part may still be running.
-                        Task.Run(() =>
+                        // first-install database setup has created the tables, so the login or
+                        // menu page below never runs before it.
+                        Task.Run(async () =>
                         {
                             //Create database
-                            _dataStore.InitializeAsync();
+                            await _dataStore.InitializeAsync();
                         }).Wait();
 
                     }

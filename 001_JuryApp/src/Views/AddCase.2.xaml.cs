@@ -12,7 +12,6 @@ using Plugin.Media;
 using Xamarin.Essentials;
 namespace JuryApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddCase : JuryBasePage, IPhoneContactSelectionListener
     , IDefendarSelectionListener
     , IJurorSelectionListener

@@ -1,19 +1,8 @@
-using JuryApp.Applications.Global.Models.Case;
-using JuryApp.Applications.Global.Models.UserModels;
-using JuryApp.Applications.ViewModels;
 using JuryApp.Core;
 using JuryApp.Core.Helpers;
 using JuryApp.Core.Interfaces;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.Models;
-using JuryApp.Services;
-using JuryApp.Services.Interfaces;
 using JuryApp.Views.Base;
-using JuryApp.Views.Popup;
-using JuryApp.Views.Popup.AddDefendants;
-using JuryApp.Views.Popup.AddDefendants.Union;
-using JuryApp.Views.Popup.PopupActivity;
-using JuryApp.Web.Services;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using Plugin.Media.Abstractions;
@@ -50,7 +39,7 @@ namespace JuryApp.Views {
 				// Each item's BindingContext is the document itself, so the tap recognizer is
 				// rebound to the collection view's BindingContext so that "OpenDocumentCommand"
 				// resolves on the page's view model.
-				openDocumentTap.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: CollectionViewDocumentsView));
+				openDocumentTap.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: CollectionViewDocuments));
 				openDocumentTap.SetBinding(TapGestureRecognizer.CommandProperty, "OpenDocumentCommand");
 				// The tapped document goes to the command as the grid's BindingContext; the
 				// recognizer's own context now points at the view model.

@@ -1,48 +1,17 @@
 using FFImageLoading.Forms;
 using JuryApp.Controls;
-using JuryApp.Core.Constants;
 using JuryApp.Core.Helpers;
 using JuryApp.Core.Interfaces;
-using JuryApp.Core.Model;
 using JuryApp.Core.Models;
-using JuryApp.Core.Resources;
-using JuryApp.Models.Add_Case;
-using JuryApp.Services.Implementations;
-using JuryApp.Services.Implementations.UserDialogs;
-using JuryApp.Services.Implementations.UtilityService;
-using JuryApp.Services.Interfaces;
-using JuryApp.ViewModels.ChooseContact;
-using JuryApp.ViewModels.Contact;
 using JuryApp.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace JuryApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddCase : JuryBasePage, IPhoneContactSelectionListener, IDefendarSelectionListener, IJurorSelectionListener
     {
-        public AddCase()
-        {
-            InitializeComponent();
-            this.SetUIForCurrentLanguage();
-            On<iOS>().SetUseSafeArea(true);
-
-            ExtendedScrollView.Scrolled += OnScrollChanged;
-        }
-
-        public AddCase(string partyType)
-        {
-            InitializeComponent();
-            this.SetUIForCurrentLanguage();
-            On<iOS>().SetUseSafeArea(true);
-            (BindingContext as AddCaseViewModel).SelectedPartyType = partyType;
-
-            ExtendedScrollView.Scrolled += OnScrollChanged;
-        }
-
         /// <summary>
         /// Builds the template for one juror tag: a rounded frame holding the group icon, the name,
         /// accepted and declined markers, and a delete icon. Each call to the factory makes a fresh

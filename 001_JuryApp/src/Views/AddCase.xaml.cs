@@ -37,6 +37,8 @@ namespace JuryApp.Views
         public AddCase(Case caseDetail = null)
         {
             InitializeComponent();
+            CollectionViewDocuments.ItemTemplate = CreateDocumentTemplate();
+            JurorCollectionView.ItemTemplate = CreateJurorItemTemplate();
             NavigationPage.SetHasNavigationBar(this, false);
             _addEditCaseViewModel = new AddEditCaseViewModel(this, caseDetail);
             this.BindingContext = _addEditCaseViewModel;

@@ -6,7 +6,6 @@ using JuryApp.Core.Common;
 using JuryApp.Core.Helpers;
 using JuryApp.Core.Interfaces;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.Core.Settings;
 using JuryApp.Core.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Essentials;

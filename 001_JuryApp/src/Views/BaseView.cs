@@ -14,6 +14,10 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using MasterDetailPage = Xamarin.Forms.MasterDetailPage;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using Page = Xamarin.Forms.Page;
 
 namespace JuryApp.Views
 {
@@ -126,13 +130,15 @@ namespace JuryApp.Views
                 switch (pageEnum)
                 {
                     // Menu
-                    case PageEnum.Menu:
+                    case PageEnum.Home:
                         return Navigation.PushAsync(new MenuDrawerMasterDetailPage(), animated);
+                    case PageEnum.Login:
+                        return Navigation.PushAsync(new Login(), animated);
                     case PageEnum.Registration:
                         return Navigation.PushAsync(new Registration((FacebookProfileDetail)parameter), animated);
-                    case PageEnum.GoogleRegistration:
+                    case PageEnum.RegistrationFB:
                         return Navigation.PushAsync(new Registration((FacebookProfileDetail)parameter), animated);
-                    case PageEnum.AppleRegistration:
+                    case PageEnum.RegistrationApple:
                         return Navigation.PushAsync(new Registration((AppleAccount)parameter), animated);
                     case PageEnum.ForgotPassword:
                         return Navigation.PushAsync(new ForgotPassword(), animated);
@@ -144,14 +150,14 @@ namespace JuryApp.Views
                         return Navigation.PushAsync(new AddCase(null), animated);
                     case PageEnum.EditCase:
                         return Navigation.PushAsync(new AddCase((Case)parameter), animated);
-                    case PageEnum.Notifications:
+                    case PageEnum.Notification:
                         return Navigation.PushAsync(new Notifications(), animated);
-                    case PageEnum.FilterPageFromNotification:
+                    case PageEnum.InvitationFilter:
                         var notificationParams = (Tuple<IFilterSelectionListener, List<Filter>>)parameter;
                         return PopupNavigation.Instance.PushAsync(new CaseFilterPopup(notificationParams.Item1, notificationParams.Item2), animated);
                     case PageEnum.Profile:
                         return Navigation.PushAsync(new Profile(), animated);
-                    case PageEnum.CaseDetails:
+                    case PageEnum.CaseDetail:
                         var caseObj = parameter as Case;
                         if (caseObj != null)
                             return Navigation.PushAsync(new CaseDetails(caseObj), animated);
@@ -166,10 +172,10 @@ namespace JuryApp.Views
                         }
                     case PageEnum.Clarification:
                         return Navigation.PushAsync(new Clarification((Case)parameter), animated);
-                    case PageEnum.FilterPage:
+                    case PageEnum.CaseFilter:
                         var tupleParams = (Tuple<IFilterSelectionListener, List<Filter>>)parameter;
                         return PopupNavigation.Instance.PushAsync(new CaseFilterPopup(tupleParams.Item1, tupleParams.Item2), animated);
-                    case PageEnum.PrivacyPolicy:
+                    case PageEnum.PrivacyAndTerms:
                         return Navigation.PushAsync(new PrivacyAndTerms(parameter), animated);
                     default:
                         return Task.FromResult(0);
@@ -191,7 +197,7 @@ namespace JuryApp.Views
 
             switch (pageEnum)
             {
-                case PageEnum.Menu:
+                case PageEnum.Home:
                     Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MenuDrawerMasterDetailPage());
                     break;
                 case PageEnum.Login:
@@ -477,7 +483,7 @@ namespace JuryApp.Views
             else
             {
                 var caseParams = new Case() { CaseID = _pushData.CaseId };
-                await NavigateTo(PageEnum.CaseDetails, caseParams);
+                await NavigateTo(PageEnum.CaseDetail, caseParams);
             }
         }
 

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using JuryApp.Core.Models;
-using JuryApp.Core.ViewModels.Authenticated;
-using JuryApp.Views.Authenticated.Evidence;
 using Plugin.FilePicker.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static JuryApp.Core.ResourceFiles.Contants;
-using JuryApp.Views.Authenticated.Testimony;
 using JuryApp.Core.Helpers;
 using JuryApp.Views.Base;
-using JuryApp.Views.Authenticated.Dashboard;
 
 namespace JuryApp.Views
 {
@@ -24,7 +19,6 @@ namespace JuryApp.Views
         #endregion
 
         #region WidgetDefinition
-        public Dictionary<long, PartnerModel> PartnerListDict { get; set; }
         #endregion
 
         #region Templates

@@ -12,6 +12,8 @@ namespace JuryApp.Views
     {
         sealed partial class ao
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list entry per item; the bindings resolve against the item set as the
             /// BindingContext.
@@ -79,7 +81,7 @@ namespace JuryApp.Views
 
             /// <summary>
             /// Resolves a style key the way StaticResource does: the nearest element in
-            /// parentValues whose resources are created wins, then application resources. A missing
+            /// parentValues holding the key wins, then application resources. A missing
             /// key throws rather than returning null, so the cast to Style at each call site never
             /// gets a null.
             /// </summary>
@@ -89,9 +91,9 @@ namespace JuryApp.Views
                 {
                     foreach (var parent in parentValues)
                     {
-                        // IsResourcesCreated is checked first so that looking up a key does not
-                        // create an empty resource dictionary on a parent that never had one.
-                        if (parent is IResourcesProvider provider && provider.IsResourcesCreated
+                        // Each parent that is a visual element is searched through its own
+                        // resources before the application's.
+                        if (parent is VisualElement provider
                             && provider.Resources.TryGetValue(key, out var value))
                             return value;
                     }

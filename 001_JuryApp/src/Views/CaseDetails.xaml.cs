@@ -1,6 +1,7 @@
 using JuryApp.Core.Models;
 using JuryApp.Core.ViewModels;
 using JuryApp.Views.Base;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JuryApp.Views
@@ -27,6 +28,10 @@ namespace JuryApp.Views
         public CaseDetails(Case caseDetail, int? caseId)
         {
             InitializeComponent();
+            DocumentsCollectionView.ItemTemplate = CreateDocumentTemplate();
+            BindableLayout.SetItemTemplate(PlaintiffJurorsLayout, CreateJurorChipTemplate());
+            BindableLayout.SetItemTemplate(DefendantJurorsLayout, CreateSpacedJurorChipTemplate());
+            BindableLayout.SetItemTemplate(RetributionsLayout, new DataTemplate(new ao { parentValues = new object[] { this } }.LoadDataTemplate));
             // The view model is created after InitializeComponent so the XAML elements exist
             // before binding.
             _caseDetailsViewModel = new CaseDetailsViewModel(this, caseDetail, caseId);

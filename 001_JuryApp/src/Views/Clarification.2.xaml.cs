@@ -3,23 +3,19 @@ using JuryApp.Behaviour;
 using JuryApp.Controls;
 using JuryApp.Core.Models;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.Core.Utilities;
-using JuryApp.Core.UtilityModels;
 using JuryApp.Core.ViewModels;
 using JuryApp.Views.Base;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace JuryApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Clarification : JuryBasePage
     {
-        public Clarification()
-        {
-            InitializeComponent();
-        }
+        Clarification ClarificationParentView;
+        JuryAppEditor JurorQueryEditor;
 
         private void InitializeComponent()
         {
@@ -29,6 +25,9 @@ namespace JuryApp.Views
             var iosView = new On { Platform = new List<string> { "iOS" } };
 
             ClarificationParentView = this;
+            INameScope nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ClarificationParentView", this);
 
             var topBar = new JuryTopBar();
             topBar.SetValue(JuryTopBar.TitleProperty, AppResources.Clarificaions);
@@ -256,6 +255,28 @@ namespace JuryApp.Views
                 return value;
             }
             return Application.Current.Resources[key];
+        }
+
+        /// <summary>
+        /// Item loader of the Android list: one clarification cell per item.
+        /// </summary>
+        private sealed class ClarificationListItemTemplate
+        {
+            internal Clarification root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.CreateClarificationCell();
+        }
+
+        /// <summary>
+        /// Item loader of the iOS flex layout: one clarification card per item.
+        /// </summary>
+        private sealed class ClarificationFlexItemTemplate
+        {
+            internal Clarification root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.LoadClarificationTemplate();
         }
     }
 }

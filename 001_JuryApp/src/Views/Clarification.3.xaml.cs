@@ -1,7 +1,6 @@
 using JuryApp.Behaviour;
 using JuryApp.Controls;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.ViewModel;
 using JuryApp.Views.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -11,14 +10,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JuryApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Clarification : JuryBasePage
     {
-        public Clarification()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one card for a clarification thread: the juror's question, then a plaintiff block
         /// and a defendant block, each either an editor with Send and Clear buttons or the

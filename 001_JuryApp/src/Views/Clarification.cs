@@ -1,27 +1,21 @@
 using JuryApp.Behaviour;
 using JuryApp.Controls;
 using JuryApp.Core.Models;
-using JuryApp.Core.RDService;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.Core.Utility;
 using JuryApp.Core.ViewModels;
-using JuryApp.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace JuryApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Clarification : Base.JuryBasePage
     {
-        public Clarification()
+        private sealed class ClarificationListHeaderTemplate
         {
-            InitializeComponent();
-        }
+            internal Clarification root;
+            internal object[] parentValues;
 
-        private sealed class JurorQueryEntryTemplate
-        {
             internal object LoadDataTemplate()
             {
                 var editor = new JuryAppEditor

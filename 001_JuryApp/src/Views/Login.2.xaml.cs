@@ -1,7 +1,6 @@
 using JuryApp.Behaviour;
 using JuryApp.Controls;
 using JuryApp.Core.ResourceFiles;
-using JuryApp.Core.Utils;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
@@ -16,11 +15,6 @@ namespace JuryApp.Views
         private JuryAppScrollView mainScrollView;
         private JuryAppEntry EmailEntry;
         private JuryAppEntry PasswordEntry;
-
-        public Login()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

@@ -1,8 +1,6 @@
 using JuryApp.Controls;
 using JuryApp.Core.Interfaces;
-using JuryApp.Core.Resources;
 using JuryApp.Core.Services;
-using JuryApp.Core.Strings;
 using JuryApp.Core.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -9,6 +9,9 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Application = Xamarin.Forms.Application;
+using MasterDetailPage = Xamarin.Forms.MasterDetailPage;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace JuryApp.Views
 {
@@ -233,7 +236,7 @@ namespace JuryApp.Views
                             return;
                         }
 
-                    case MenuItems.Profile:
+                    case MenuItems.MyProfile:
                         {
                             //NOTE : For Profile we are not caching as it is from Profile icon tap and should be fresh all time.
                             Detail = new Profile();
