@@ -23,7 +23,7 @@ using FFImageLoading.Config;
 using FFImageLoading;
 using Rg.Plugins.Popup;
 using FFImageLoading.Forms.Platform;
-using JuryApp.Android.Helpers;
+using JuryApp.Droid.Helpers;
 using AndroidApp = Android.App.Application;
 using Android.Views;
 

@@ -5,7 +5,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.V7.App;
+using AndroidX.AppCompat.App;
 using Xamarin.Forms;
 using Firebase.Messaging;
 using Android.Util;

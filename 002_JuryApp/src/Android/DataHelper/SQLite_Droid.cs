@@ -1,11 +1,12 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using SQLite;
 using System.IO;
 using JuryApp.Core.Interfaces;
 
-namespace JuryApp.Android.DataHelper
+[assembly: Dependency(typeof(JuryApp.Droid.DataHelper.SQLite_Droid))]
+
+namespace JuryApp.Droid.DataHelper
 {
     public class SQLite_Droid : ISQLite
     {

@@ -5,7 +5,9 @@ using JuryApp.Core.Interfaces;
 using JuryApp.Core.Services;
 using Xamarin.Forms;
 
-namespace JuryApp.Android.DataHelpers
+[assembly: Dependency(typeof(JuryApp.Droid.DataHelpers.EventTrackerDroid))]
+
+namespace JuryApp.Droid.DataHelpers
 {
     /// <summary>
     /// Sends events to Firebase Analytics, with each parameter stored as a string value.

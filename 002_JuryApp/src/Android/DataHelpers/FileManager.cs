@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using JuryApp.Core.Interfaces;
 
-namespace JuryApp.Android.DataHelpers
+[assembly: Xamarin.Forms.Dependency(typeof(JuryApp.Droid.DataHelpers.FileManager))]
+
+namespace JuryApp.Droid.DataHelpers
 {
     public class FileManager : IFileManager
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Firebase.Analytics;
 using Xamarin.Forms;
 
-namespace JuryApp.Android.DataHelpers
+namespace JuryApp.Droid.DataHelpers
 {
     /// <summary>
     /// Forwards events to Firebase Analytics, sending every parameter as a string.

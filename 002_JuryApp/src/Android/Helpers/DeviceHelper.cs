@@ -8,7 +8,9 @@ using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-namespace JuryApp.Android.Helpers
+[assembly: Dependency(typeof(JuryApp.Droid.Helpers.DeviceHelper))]
+
+namespace JuryApp.Droid.Helpers
 {
     /// <summary>
     /// Android device helper. The badge members do nothing here.
@@ -19,6 +21,10 @@ namespace JuryApp.Android.Helpers
         {
             // Always reports ANDROID_TAB, whatever the actual device.
             return DeviceModel.ANDROID_TAB;
+        }
+
+        public void ComposeMail(string Name, string Email, string Phone, string SelectedContactType, string Comments)
+        {
         }
 
         public void UpdateBadgeNumber()

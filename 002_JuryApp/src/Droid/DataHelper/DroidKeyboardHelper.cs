@@ -5,6 +5,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using JuryApp.Core.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(JuryApp.Droid.DataHelper.DroidKeyboardHelper))]
+
 namespace JuryApp.Droid.DataHelper
 {
     public class DroidKeyboardHelper : IKeyboardHelper

@@ -6,6 +6,8 @@ using JuryApp.Core.Services;
 using Plugin.InAppBilling.Abstractions;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(JuryApp.Droid.DataHelper.InAppBillingVerificationManager))]
+
 namespace JuryApp.Droid.DataHelper
 {
     /// <summary>

@@ -1,7 +1,9 @@
 using Android.Content;
-using Android.Support.V4.App;
+using AndroidX.Core.App;
 using JuryApp.Core.Interfaces;
 using Xamarin.Forms;
+
+[assembly: Dependency(typeof(JuryApp.Droid.DataHelper.NotificationHelper))]
 
 namespace JuryApp.Droid.DataHelper
 {

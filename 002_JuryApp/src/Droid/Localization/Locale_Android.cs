@@ -11,6 +11,8 @@ using Android.Widget;
 using Java.Lang;
 using Android.Util;
 
+[assembly: Dependency(typeof(JuryApp.Droid.Localization.Locale_Android))]
+
 namespace JuryApp.Droid.Localization
 {
 	public class Locale_Android : Core.Interfaces.ILocale

@@ -8,6 +8,8 @@ using System.IO;
 using Android.Graphics;
 using System;
 
+[assembly: ExportRenderer(typeof(CropView), typeof(CropViewRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
     /// <summary>

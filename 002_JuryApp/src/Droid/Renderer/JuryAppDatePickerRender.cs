@@ -4,6 +4,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(JuryAppDatePicker), typeof(JuryApp.Droid.Renderer.JuryAppDatePickerRender))]
+
 namespace JuryApp.Droid.Renderer
 {
     public class JuryAppDatePickerRender : DatePickerRenderer

@@ -6,6 +6,8 @@ using Xamarin.Forms.Platform.Android;
 using JuryApp.Controls;
 using JuryApp.Droid.DataHelper;
 
+[assembly: ExportRenderer(typeof(JuryAppEditor), typeof(JuryApp.Droid.Renderer.JuryAppEditorRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
 	/// <summary>

@@ -9,6 +9,8 @@ using System.ComponentModel;
 using System.Reflection;
 using ImeAction = global::Android.Views.InputMethods.ImeAction;
 
+[assembly: ExportRenderer(typeof(JuryAppEntry), typeof(JuryApp.Droid.Renderer.JuryAppEntryRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
 	/// <summary>

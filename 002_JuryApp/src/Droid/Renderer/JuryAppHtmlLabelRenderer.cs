@@ -7,6 +7,8 @@ using JuryApp.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(JuryAppHtmlLabel), typeof(JuryApp.Droid.Renderer.JuryAppHtmlLabelRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
     public class JuryAppHtmlLabelRenderer : LabelRenderer

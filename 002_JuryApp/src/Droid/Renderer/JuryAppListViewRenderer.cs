@@ -3,6 +3,8 @@ using JuryApp.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(JuryAppListView), typeof(JuryApp.Droid.Renderer.JuryAppListViewRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
 	public class JuryAppListViewRenderer : ListViewRenderer

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(JuryApp.Controls.JuryAppPicker), typeof(JuryApp.Droid.Renderer.JuryAppPickerRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
     public class JuryAppPickerRenderer : PickerRenderer

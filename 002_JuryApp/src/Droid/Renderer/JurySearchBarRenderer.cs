@@ -5,6 +5,8 @@ using JuryApp.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(JurySearchBar), typeof(JuryApp.Droid.Renderer.JurySearchBarRenderer))]
+
 namespace JuryApp.Droid.Renderer
 {
 class JurySearchBarRenderer : SearchBarRenderer

@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 
+[assembly: ExportCell(typeof(ViewCell), typeof(JuryApp.Droid.Renderer.ViewCellTransparent))]
+
 namespace JuryApp.Droid.Renderer
 {
 	public class ViewCellTransparent : ViewCellRenderer
