@@ -336,7 +336,7 @@ namespace JuryApp.Core.Services
         private string GetServiceUrl(string serviceName)
         {
             // serviceName is appended as is, so it must not start with a slash.
-            return string.Format("{0}{1}", "https://api.juryservice.example/", serviceName);
+            return string.Format("{0}{1}", Environment.GetEnvironmentVariable("JURYAPP_API_URL") ?? "https://api.juryservice.example/", serviceName);
         }
 
         private BaseResponse GetInternetConnectivityErrorResponse()
