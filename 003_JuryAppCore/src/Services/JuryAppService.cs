@@ -173,7 +173,7 @@ namespace JuryApp.Core.Services
                 JurorRandomSelectRequest jurorRandomRequest = new JurorRandomSelectRequest () { 
                     PlaintiffId = plaintiffId, DefendantId = defendantId, PrivateCase = isPrivateCase, PublicCase = isPublicCase };
 
-                var responseMessage = await GetAuthPostAsyncResponse ("/juror/list/random", jurorRandomRequest);
+                var responseMessage = await GetAuthPostAsyncResponse ("juror/list/random", jurorRandomRequest);
                 serviceResponse = JsonConvert.DeserializeObject<JurorListResponse> (responseMessage);
             } catch (Exception ex) {
                 serviceResponse = GetResponseFromExeception (serviceResponse, ex);
@@ -321,7 +321,7 @@ namespace JuryApp.Core.Services
                 // Guests call the guest endpoint with no role. Signed-in users call the shared
                 // list with role "4", which replaces any role the filter set.
                 if (Settings.IsLoggedIn == false) {
-                    caseUrl = "/guest/case/list";
+                    caseUrl = "guest/case/list";
                 } else {
                     caseUrl = "case/list";
                     // This assignment must stay after UpdateCaseFilterParameters; moved above it,
@@ -398,7 +398,7 @@ namespace JuryApp.Core.Services
             try {
 
                 var request = new DocumentUploadRequest () { Id = caseId, IdTypeRequestKey = "caseid", PurposeType = "case_docs", DocumentList = documents };
-                string responseMessage = await GetAuthMultipartUpload ("/case/documents/upload", request, true, true);
+                string responseMessage = await GetAuthMultipartUpload ("case/documents/upload", request, true, true);
 
                 // A null reply body leaves the result null rather than a failed response, so
                 // callers must check for null as well as Error.
@@ -611,7 +611,7 @@ namespace JuryApp.Core.Services
             try {
                 var request = new BaseRequest ();
 
-                var responseMessage = await GetAuthPostAsyncResponse ("/user/notifications/clear", request);
+                var responseMessage = await GetAuthPostAsyncResponse ("user/notifications/clear", request);
                 serviceResponse = JsonConvert.DeserializeObject<BaseResponse> (responseMessage);
             } catch (Exception ex) {
                 serviceResponse = GetResponseFromExeception (serviceResponse, ex);
