@@ -29,7 +29,7 @@ namespace JuryApp
             try
             {
                 InitializeComponent();
-                DependencyService.Get<ILocale>().SetLocale();
+                Localization.SetLocale();
                 AppResources.Culture = DependencyService.Get<ILocale>().GetCurrent();
                 Styles.LoadStyles();
                 Settings.IsFirstLogin = false;
