@@ -1,0 +1,198 @@
+// Shared test helpers: one in-process backend (stubs/Server) and one temp data folder for the run, the app
+// restarted through AppHost as Program starts it, and a user's steps (type, tap, wait) on the page shown.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Windows.Input;
+using JuryApp.Core.Helpers;
+using JuryApp.Host;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JuryApp.Tests
+{
+    /// <summary>An account made on the server for a test (Id, Email, Password, its access Token).</summary>
+    public record Account(int Id, string Email, string Password, string Token);
+
+    public static class AppDriver
+    {
+        static readonly HttpClient Http = new HttpClient();
+        static int _count;
+        static Func<AlertArguments, bool> _alertAnswer;
+        static Func<ActionSheetArguments, string> _sheetAnswer;
+
+        /// <summary>The server's base address with its trailing "/", as JURYAPP_API_URL holds it.</summary>
+        public static readonly string ApiUrl = StartServer();
+
+        /// <summary>The run's data folder (settings file, Documents, Library).</summary>
+        public static readonly string DataDir = MakeDataDir();
+
+        static string MakeDataDir()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "juryapp-tests-" + Guid.NewGuid().ToString("N"))).FullName;
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+            return dir;
+        }
+
+        static string StartServer()
+        {
+            var server = Server.ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            server.StartAsync().GetAwaiter().GetResult();
+            var url = server.Urls.First().TrimEnd('/') + "/";
+            Environment.SetEnvironmentVariable("JURYAPP_API_URL", url);
+            return url;
+        }
+
+        /// <summary>
+        /// A fresh start of the app as Program does it: alerts, popups and answers reset, and the stored settings
+        /// emptied (signed out) unless keepSignIn. Returns the new App; its page is AppHost.CurrentPage().
+        /// </summary>
+        public static App Restart(bool keepSignIn = false)
+        {
+            var settings = Path.Combine(DataDir, "settings.json");
+            Environment.SetEnvironmentVariable("JURYAPP_SETTINGS_FILE", settings);
+            if (!keepSignIn)
+            {
+                File.Delete(settings);
+                JuryAppSettings.SharedInstance.LogedInUser = null;
+            }
+            lock (AppHost.Alerts) AppHost.Alerts.Clear();
+            if (PopupNavigation.Instance.PopupStack.Any()) PopupNavigation.Instance.PopAllAsync();
+            if (AppHost.Platform != null)
+            {
+                AppHost.Platform.AlertAnswer = _alertAnswer;
+                AppHost.Platform.SheetAnswer = _sheetAnswer;
+            }
+            var app = AppHost.Start(DataDir);
+            _alertAnswer ??= AppHost.Platform.AlertAnswer;
+            _sheetAnswer ??= AppHost.Platform.SheetAnswer;
+            return app;
+        }
+
+        /// <summary>Signs in on the Login page shown, as a user does: types email and password, taps Login; waits until the page changes.</summary>
+        public static void SignIn(string email, string password)
+        {
+            var login = AppHost.CurrentPage();
+            var entries = All<Entry>();
+            Type(entries[0], email);
+            Type(entries[1], password);
+            Tap("Login");
+            WaitUntil(() => AppHost.CurrentPage() != login);
+        }
+
+        /// <summary>A new account made through the server's signup (a juror for public and private cases).</summary>
+        public static Account NewAccount(string firstName = "Test", string lastName = null)
+        {
+            var n = Interlocked.Increment(ref _count);
+            var email = $"user{n}_{Environment.ProcessId}@example.com";
+            var reply = Post("signup", new Dictionary<string, object>
+            {
+                ["signupType"] = "normal", ["email"] = email, ["password"] = "secret1", ["confirm_password"] = "secret1",
+                ["first_name"] = firstName, ["last_name"] = lastName ?? "User" + n, ["username"] = "user" + n + "_" + Environment.ProcessId,
+                ["is_juror_private"] = 1, ["is_juror_public"] = 1,
+            });
+            var data = reply["Data"];
+            return new Account((int)data["user_id"], email, "secret1", (string)data["accesstoken"]);
+        }
+
+        /// <summary>plaintiff files a case naming defendant and inviting jurors; voting ends at deadline (default: in 7 days). Returns the case id.</summary>
+        public static int FileCase(Account plaintiff, Account defendant, Account[] jurors = null, DateTime? deadline = null, string text = "The fence was built on my land.")
+        {
+            var reply = Post("case/add", new Dictionary<string, object>
+            {
+                ["case_details"] = new Dictionary<string, object>
+                {
+                    ["p_case_text"] = text, ["is_pvt_or_pub"] = 0,
+                    ["time_for_voting"] = (deadline ?? DateTime.UtcNow.AddDays(7)).ToString("MM-dd-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture),
+                },
+                ["defendant_invitation"] = new Dictionary<string, object> { ["userid"] = defendant.Id },
+                ["juror_invitation"] = (jurors ?? new Account[0]).Select(j => new Dictionary<string, object> { ["userid"] = j.Id }).ToList(),
+            }, plaintiff.Token);
+            Assert.True((int)reply["Error"] == 0, reply.ToJsonString());
+            return (int)reply["Data"]["case_details"]["id"];
+        }
+
+        /// <summary>Posts JSON to the server (as the app would, with token as bearer) and returns its reply.</summary>
+        public static JsonObject Post(string path, object body, string token = null)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, ApiUrl + path) { Content = new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8, "application/json") };
+            if (token != null) request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var response = Http.Send(request);
+            return JsonNode.Parse(response.Content.ReadAsStringAsync().GetAwaiter().GetResult()).AsObject();
+        }
+
+        /// <summary>Polls condition until true (handlers are async void); false after ms.</summary>
+        public static bool WaitUntil(Func<bool> condition, int ms = 5000)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(ms);
+            while (true)
+            {
+                try { if (condition()) return true; } catch (Exception) { }
+                if (DateTime.UtcNow > end) return false;
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>The visible elements under root (default: the page shown), with the rows of its ListViews, depth first.</summary>
+        public static IEnumerable<Element> Visible(Element root = null)
+        {
+            foreach (var e in AppHost.Elements(root ?? AppHost.CurrentPage()))
+            {
+                yield return e;
+                if (e is ListView list)
+                    foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems)
+                    {
+                        yield return cell;
+                        foreach (var c in Visible(cell)) yield return c;
+                    }
+            }
+        }
+
+        /// <summary>The visible elements of type T on the page shown, in order.</summary>
+        public static List<T> All<T>() => Visible().OfType<T>().ToList();
+
+        /// <summary>The element named x:Name on the page shown (its own names or a template's).</summary>
+        public static T Find<T>(string name) where T : class
+        {
+            var page = AppHost.CurrentPage();
+            foreach (var e in new Element[] { page }.Concat(Visible(page)))
+                if (NameScope.GetNameScope(e)?.FindByName(name) is T found) return found;
+            return null;
+        }
+
+        /// <summary>The first visible label or button on the page shown whose text is text.</summary>
+        public static Element FindText(string text) => Visible()
+            .FirstOrDefault(e => (e is Label l && (l.Text ?? l.FormattedText?.ToString()) == text) || (e is Button b && b.Text == text));
+
+        /// <summary>Taps the label or button showing text (or the view around it that holds the tap, else its ListView row).</summary>
+        public static void Tap(string text) => Tap(FindText(text) ?? throw new InvalidOperationException($"No \"{text}\" on {AppHost.Describe(AppHost.CurrentPage())}"));
+
+        public static void Tap(Element element)
+        {
+            var cell = element as Cell;
+            for (var e = element; cell == null && e != null; e = e.Parent) cell = e as Cell;
+            try { AppHost.Tap(element); }
+            catch (InvalidOperationException) when (cell?.Parent is ListView list)
+            {
+                list.NotifyRowTapped(((ITemplatedItemsView<Cell>)list).TemplatedItems.GetGlobalIndexOfItem(cell.BindingContext), cell);
+            }
+        }
+
+        public static void Type(InputView view, string text) => view.Text = text;
+
+        public static void Type(string name, string text) => Type(Find<InputView>(name), text);
+
+        /// <summary>Runs a bound command as a tap would (its async part goes on; wait with WaitUntil).</summary>
+        public static void Run(ICommand command, object parameter = null) => command.Execute(parameter);
+    }
+}

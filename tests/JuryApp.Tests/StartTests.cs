@@ -1,0 +1,40 @@
+using System.Linq;
+using JuryApp.Host;
+using JuryApp.Views;
+using Xamarin.Forms;
+using Xunit;
+using static JuryApp.Tests.AppDriver;
+
+namespace JuryApp.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FreshSettingsShowLogin()
+        {
+            Restart();
+            var page = AppHost.CurrentPage();
+            Assert.IsType<Login>(page);
+            var labels = All<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("Email", labels);
+            Assert.Contains("Password", labels);
+            Assert.Contains("Login", labels);
+            Assert.Equal(2, All<Entry>().Count);
+        }
+
+        [Fact]
+        public void StoredSignInOpensMenuDrawerAfterRestart()
+        {
+            var user = NewAccount("Stored");
+            Restart();
+            SignIn(user.Email, user.Password);
+            Assert.Empty(AppHost.Alerts);
+
+            Restart(keepSignIn: true);
+            var root = ((NavigationPage)Application.Current.MainPage).RootPage;
+            var drawer = Assert.IsType<MenuDrawerMasterDetailPage>(root);
+            Assert.IsType<MyCases>(AppHost.CurrentPage());
+            Assert.Contains(Visible(drawer.Flyout), e => e is Label l && l.Text == "My Cases");
+        }
+    }
+}
