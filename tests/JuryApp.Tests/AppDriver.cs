@@ -170,8 +170,8 @@ namespace JuryApp.Tests
             return null;
         }
 
-        /// <summary>The first visible label or button on the page shown whose text is text.</summary>
-        public static Element FindText(string text) => Visible()
+        /// <summary>The first visible label or button under root (default: the page shown) whose text is text.</summary>
+        public static Element FindText(string text, Element root = null) => Visible(root)
             .FirstOrDefault(e => (e is Label l && (l.Text ?? l.FormattedText?.ToString()) == text) || (e is Button b && b.Text == text));
 
         /// <summary>Taps the label or button showing text (or the view around it that holds the tap, else its ListView row).</summary>

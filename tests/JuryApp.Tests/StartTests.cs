@@ -36,5 +36,21 @@ namespace JuryApp.Tests
             Assert.IsType<MyCases>(AppHost.CurrentPage());
             Assert.Contains(Visible(drawer.Flyout), e => e is Label l && l.Text == "My Cases");
         }
+
+        [Fact]
+        public void EveryMenuItemOpensItsPage()
+        {
+            var user = NewAccount("Menu");
+            Restart();
+            SignIn(user.Email, user.Password);
+            var drawer = (MenuDrawerMasterDetailPage)((NavigationPage)Application.Current.MainPage).RootPage;
+            foreach (var (item, page) in new[] { ("All Cases", typeof(AllCases)), ("Invitations", typeof(Invitations)), ("Notifications", typeof(Notifications)),
+                ("My Profile", typeof(Profile)), ("Settings", typeof(SettingsPage)), ("How it works", typeof(HowItWorks)), ("My Cases", typeof(MyCases)) })
+            {
+                Tap(FindText(item, drawer.Flyout));
+                Assert.True(WaitUntil(() => AppHost.CurrentPage().GetType() == page), item + " shows " + AppHost.CurrentPage());
+            }
+            Assert.Empty(AppHost.Alerts);
+        }
     }
 }
