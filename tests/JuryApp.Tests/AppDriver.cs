@@ -74,6 +74,7 @@ namespace JuryApp.Tests
                 AppHost.Platform.SheetAnswer = _sheetAnswer;
             }
             var app = AppHost.Start(DataDir);
+            if (!keepSignIn) JuryApp.Core.Services.SQLiteDataStore.GetInstance().DeleteUserData().Wait();   // a fresh install stores no user
             _alertAnswer ??= AppHost.Platform.AlertAnswer;
             _sheetAnswer ??= AppHost.Platform.SheetAnswer;
             return app;

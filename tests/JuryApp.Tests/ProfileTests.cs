@@ -19,7 +19,6 @@ namespace JuryApp.Tests
         {
             var user = NewAccount(firstName, "Lee");
             Restart();
-            SQLiteDataStore.GetInstance().DeleteUserData().Wait();   // as on a fresh install: no user stored by an earlier test
             SignIn(user.Email, user.Password);
             Tap(Visible(Drawer.Flyout).First(e => e is Label l && l.Text == menuText));
             Assert.True(WaitUntil(() => AppHost.CurrentPage() is T), AppHost.Describe(AppHost.CurrentPage()));
