@@ -76,6 +76,8 @@ namespace JuryApp.Host
             {
                 flyout.PropertyChanging -= DetailChanging; flyout.PropertyChanging += DetailChanging;
                 flyout.PropertyChanged -= DetailChanged; flyout.PropertyChanged += DetailChanged;
+                flyout.Appearing -= FlyoutAppearing; flyout.Appearing += FlyoutAppearing;            // FlyoutPageRenderer: both halves follow the page
+                flyout.Disappearing -= FlyoutDisappearing; flyout.Disappearing += FlyoutDisappearing;
             }
         }
         static void ScrollDone(object s, ScrollToRequestedEventArgs e) => ((ScrollView)s).SendScrollFinished();
@@ -93,6 +95,8 @@ namespace JuryApp.Host
         }
         static void DetailChanging(object s, PropertyChangingEventArgs e) { if (e.PropertyName == nameof(FlyoutPage.Detail)) ((FlyoutPage)s).Detail?.SendDisappearing(); }
         static void DetailChanged(object s, System.ComponentModel.PropertyChangedEventArgs e) { if (e.PropertyName == nameof(FlyoutPage.Detail)) ((FlyoutPage)s).Detail?.SendAppearing(); }
+        static void FlyoutAppearing(object s, EventArgs e) { ((FlyoutPage)s).Flyout?.SendAppearing(); ((FlyoutPage)s).Detail?.SendAppearing(); }
+        static void FlyoutDisappearing(object s, EventArgs e) { ((FlyoutPage)s).Flyout?.SendDisappearing(); ((FlyoutPage)s).Detail?.SendDisappearing(); }
 
         public bool IsInvokeRequired => false;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
