@@ -160,6 +160,7 @@ namespace JuryApp.Views
 
         public void UpdateCaseRelatedData(List<Juror> list, int numOfJurors, bool isPrivateCase)
         {
+            _noOfJurors = numOfJurors;
             _pickJurorPopUpViewModel.UpdateCaseRelatedData(list, numOfJurors,isPrivateCase);
         }
     }
