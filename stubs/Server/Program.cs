@@ -183,7 +183,6 @@ namespace Server
                 var token = c.Token ?? c.Str("refresh_token");
                 var u = store.ByToken(token, true);
                 if (u == null) return Fail("Your session has expired. Please sign in again.");
-                store.Tokens.Remove(token);
                 return SignIn(u, c, "");
             }, auth: false);
 
