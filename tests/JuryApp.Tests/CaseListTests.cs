@@ -218,7 +218,11 @@ namespace JuryApp.Tests
             Tap(Visible(Card(Cases()[0])).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "icn_flag"));
             Assert.True(WaitUntil(() => Abuse(me, Cases()[0].CaseID) && Cases()[0].IsAbusive && Shows<MyCases>()));
 
-            Tap(Visible(Card(Cases().First(c => c.CaseID == ongoing))).OfType<Label>().First());
+            var card = Card(Cases().First(c => c.CaseID == ongoing));
+            ((ISwipeViewController)card).SendSwipeEnded(new SwipeEndedEventArgs(SwipeDirection.Left, true));
+            Tap(Visible(card).OfType<Label>().First());   // the first tap after a swipe only closes it
+            Assert.Same(page, AppHost.CurrentPage());
+            Tap(Visible(card).OfType<Label>().First());
             Assert.True(WaitUntil(() => AppHost.CurrentPage() is AddCase));
             Assert.Equal("Still open", Vm<AddEditCaseViewModel>().Case.CaseDetails);
             Vm<BaseViewModel>().BackCommand.Execute(null);
@@ -237,9 +241,10 @@ namespace JuryApp.Tests
             var locked = FileCase(me, other, new[] { juror });
             Accept(juror, locked);
             var theirs = FileCase(other, me);
+            var late = FileCase(me, other, new[] { juror });
             Restart();
             SignIn(me.Email, me.Password);
-            Assert.True(WaitUntil(() => Shows<MyCases>() && Cases().Count == 3));
+            Assert.True(WaitUntil(() => Shows<MyCases>() && Cases().Count == 4));
             SwipeItem Delete(int id) => (SwipeItem)((SwipeView)Card(Cases().First(c => c.CaseID == id))).RightItems[0];
             Assert.False(Delete(locked).IsVisible);
             Assert.False(Delete(theirs).IsVisible);
@@ -248,12 +253,17 @@ namespace JuryApp.Tests
             AppHost.Platform.AlertAnswer = a => false;
             ((ISwipeItem)Delete(mine)).OnInvoked();
             Assert.True(WaitUntil(() => AppHost.Alerts.Any(l => l.Contains("Are you sure you want to delete this case?"))));
-            Assert.Equal(3, Cases().Count);
+            Assert.Equal(4, Cases().Count);
 
             AppHost.Platform.AlertAnswer = a => a.Accept != null;
             ((ISwipeItem)Delete(mine)).OnInvoked();
-            Assert.True(WaitUntil(() => Cases().Count == 2 && Shows<MyCases>()));
+            Assert.True(WaitUntil(() => Cases().Count == 3 && Shows<MyCases>()));
             Assert.Equal(1, (int)Post("case/detail", new { caseid = mine }, me.Token)["Error"]);
+
+            Accept(juror, late);   // after the list was shown: the server refuses
+            ((ISwipeItem)Delete(late)).OnInvoked();
+            Assert.True(WaitUntil(() => AppHost.Alerts.Last().Contains("A case cannot be deleted once a juror has accepted.") && Shows<MyCases>()));
+            Assert.Equal(3, Cases().Count);
         }
 
         [Fact]
