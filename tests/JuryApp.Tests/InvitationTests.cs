@@ -19,7 +19,9 @@ namespace JuryApp.Tests
         static void Open(string menuItem, Type page)
         {
             Tap(FindText(menuItem, Drawer().Flyout));
-            Assert.True(WaitUntil(() => AppHost.CurrentPage().GetType() == page && Idle()));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage().GetType() == page));
+            WaitUntil(() => false, 100);                                    // its appearing starts the load
+            Assert.True(WaitUntil(Idle));
         }
 
         static bool Idle() => !((BaseViewModel)AppHost.CurrentPage().BindingContext).IsBusy;
@@ -61,7 +63,7 @@ namespace JuryApp.Tests
             Tap(FindText("Accept", Row(asJuror)));
             Assert.True(WaitUntil(() => ServerStatus(me, asJuror) == 1 && Idle()));
             Tap(FindText("Decline", Row(asDefendant)));
-            Assert.True(WaitUntil(() => ServerStatus(me, asDefendant) == 2));
+            Assert.True(WaitUntil(() => ServerStatus(me, asDefendant) == 2 && Idle()));
             Assert.Contains(AppHost.Alerts, a => a.Contains("Are you sure you want to accept this invitation?") && a.EndsWith("-> Yes"));
             Assert.Contains(AppHost.Alerts, a => a.Contains("You have declined the invitation."));
 
@@ -110,7 +112,7 @@ namespace JuryApp.Tests
 
             AppHost.Platform.AlertAnswer = a => false;
             Tap(FindText("Accept", Row(closed)));
-            Assert.True(WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("accept this invitation?") && a.EndsWith("-> No"))));
+            Assert.True(WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("accept this invitation?") && a.EndsWith("-> No")) && Idle()));
             AppHost.Platform.AlertAnswer = a => a.Accept != null;
             Tap(FindText("Accept", Row(closed)));
             Assert.True(WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("Voting on this case has closed."))));
@@ -135,7 +137,7 @@ namespace JuryApp.Tests
 
             AppHost.Platform.AlertAnswer = a => false;
             TapIcon("icn_clear");
-            Assert.True(WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("delete all notifications?") && a.EndsWith("-> No"))));
+            Assert.True(WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("delete all notifications?") && a.EndsWith("-> No")) && Idle()));
             Assert.Equal(2, All<ViewCell>().Count);
             AppHost.Platform.AlertAnswer = a => a.Accept != null;
             TapIcon("icn_clear");
