@@ -95,8 +95,8 @@ namespace JuryApp.Host
             if (element is Button button) { ((IButtonController)button).SendClicked(); return; }
             for (var e = element; e is View view; e = e.Parent)
             {
-                var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-                if (tap != null) { tap.SendTapped(view); return; }
+                var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();   // the phone fires them all
+                if (taps.Count > 0) { foreach (var tap in taps) tap.SendTapped(view); return; }
             }
             throw new InvalidOperationException("Nothing to tap at " + element);
         }

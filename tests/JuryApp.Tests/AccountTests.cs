@@ -29,12 +29,6 @@ namespace JuryApp.Tests
             Assert.True(WaitUntil(() => !((Core.ViewModels.BaseViewModel)AppHost.CurrentPage().BindingContext).IsBusy));
         }
 
-        // Every tap recognizer of the view, as a tap on the phone fires them all (JuryAppRadioBox has its own and the page's).
-        static void TapAll(View view)
-        {
-            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
-        }
-
         // Registration filled as a user types it, with a unique email and username.
         static string FillRegistration(string password, string confirm)
         {
@@ -62,7 +56,7 @@ namespace JuryApp.Tests
             var email = FillRegistration("secret123", "secret123");
             Tap("private cases");
             Tap("public cases");
-            TapAll(All<Controls.JuryAppRadioBox>().Single());
+            Tap(All<Controls.JuryAppRadioBox>().Single());
 
             var photo = Path.Combine(DataDir, "signup.jpg");
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 7, 7, 0xFF, 0xD9 });
@@ -201,7 +195,7 @@ namespace JuryApp.Tests
                 Assert.Equal(fb.Email, Find<Entry>("EmailEntry").Text);
                 Type("UserNameEntry", "flo" + Guid.NewGuid().ToString("N").Substring(0, 8));
                 Type("PhoneEntry", "5551234567");
-                TapAll(All<Controls.JuryAppRadioBox>().Single());
+                Tap(All<Controls.JuryAppRadioBox>().Single());
                 Tap("SIGN UP");
                 Assert.True(WaitUntil(() => Root is MenuDrawerMasterDetailPage), AppHost.Describe(AppHost.CurrentPage()));
                 Assert.Equal(picture, Http.GetByteArrayAsync(JuryAppSettings.SharedInstance.LogedInUser.ImageDisplayUrl).Result);

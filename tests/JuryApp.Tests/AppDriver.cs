@@ -66,6 +66,8 @@ namespace JuryApp.Tests
                 File.Delete(settings);
                 JuryAppSettings.SharedInstance.LogedInUser = null;
             }
+            var shared = JuryAppSettings.SharedInstance;   // a new process starts with none of its in-memory refresh requests
+            shared.IsMyCaseRefreshRequired = shared.IsInvitationRefreshRequired = shared.IsNotificationRefreshRequired = false;
             lock (AppHost.Alerts) AppHost.Alerts.Clear();
             if (PopupNavigation.Instance.PopupStack.Any()) PopupNavigation.Instance.PopAllAsync();
             if (AppHost.Platform != null)
