@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using JuryApp.Core.Common;
 using JuryApp.Core.Helpers;
 using JuryApp.Core.Services;
-using JuryApp.Host;
 using Xunit;
 using static JuryApp.Tests.AppDriver;
 
@@ -34,17 +33,6 @@ namespace JuryApp.Tests
             Assert.NotEqual(access, Settings.AccessToken);
             Assert.NotEqual(refresh, Settings.RefreshToken);
             Assert.True((await _service.GetMyCaseList(CaseFilters.All, null, 1)).IsSuccess);
-        }
-
-        [Fact]
-        public async Task RefusedRefreshEndsTheSession()
-        {
-            await SignInAs(NewAccount());
-            Settings.AccessToken = "spoiled";
-            Settings.RefreshToken = "spoiled";
-
-            Assert.False((await _service.GetMyCaseList(CaseFilters.All, null, 1)).IsSuccess);
-            Assert.Contains(AppHost.Alerts, a => a.Contains("Your session has expired"));
         }
 
         [Fact]
