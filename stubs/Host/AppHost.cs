@@ -17,9 +17,8 @@ namespace JuryApp.Host
     {
         public static HeadlessPlatform Platform { get; private set; }
 
-        // Every alert, action sheet and prompt answered (and the app closing), in order; printed as they happen when Echo.
+        // Every alert, action sheet and prompt answered (and the app closing), in order; printed as they happen.
         public static readonly List<string> Alerts = new List<string>();
-        public static bool Echo = true;
 
         // The data folder holds the settings file, Documents (SQLite_Droid's database) and Library (FileManager's logs):
         // dataDir, else JURYAPP_DATA_DIR, else JuryApp under the user's application-data folder. Fixed by the first Start.
@@ -104,7 +103,7 @@ namespace JuryApp.Host
         internal static void Record(string line)
         {
             lock (Alerts) Alerts.Add(line);
-            if (Echo) Console.WriteLine(line);
+            Console.WriteLine(line);
         }
     }
 }

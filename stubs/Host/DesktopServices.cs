@@ -45,16 +45,11 @@ namespace JuryApp.Host
         public void ClearAllNotification() => Cleared++;
     }
 
-    // Analytics are not sent anywhere: the events are kept in memory, as "id" or "id key=value ...".
+    // Analytics are not sent anywhere.
     public class DesktopFirebaseAnalytics : IFirebaseAnalytics
     {
-        public static readonly List<string> Events = new List<string>();
-
-        public void SendEvent(string eventId) => SendEvent(eventId, null);
-        public void SendEvent(string eventId, string paramName, string value) => SendEvent(eventId, new Dictionary<string, string> { { paramName, value } });
-        public void SendEvent(string eventId, IDictionary<string, string> parameters)
-        {
-            lock (Events) Events.Add(string.Join(" ", new[] { eventId }.Concat((parameters ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value))));
-        }
+        public void SendEvent(string eventId) { }
+        public void SendEvent(string eventId, string paramName, string value) { }
+        public void SendEvent(string eventId, IDictionary<string, string> parameters) { }
     }
 }

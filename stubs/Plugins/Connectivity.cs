@@ -9,12 +9,9 @@ namespace Plugin.Connectivity.Abstractions
 {
     public enum ConnectionType
     {
-        Cellular,
         WiFi,
         Desktop,
-        Wimax,
-        Other,
-        Bluetooth
+        Other
     }
 
     public interface IConnectivity

@@ -9,28 +9,15 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
-        Calendar,
         Camera,
         Contacts,
-        Location,
-        Microphone,
-        Phone,
-        Photos,
-        Reminders,
-        Sensors,
-        Sms,
-        Storage,
-        Speech
+        Photos
     }
 
     public enum PermissionStatus
     {
         Denied,
-        Disabled,
-        Granted,
-        Restricted,
-        Unknown
+        Granted
     }
 }
 

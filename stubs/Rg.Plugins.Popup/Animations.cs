@@ -8,10 +8,7 @@ namespace Rg.Plugins.Popup.Enums
     public enum MoveAnimationOptions
     {
         Center,
-        Left,
-        Right,
-        Top,
-        Bottom
+        Right
     }
 }
 

@@ -11,15 +11,12 @@ namespace Rg.Plugins.Popup.Events
 {
     public class PopupNavigationEventArgs : EventArgs
     {
-        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
+        public PopupNavigationEventArgs(PopupPage page)
         {
             Page = page;
-            IsAnimated = isAnimated;
         }
 
         public PopupPage Page { get; }
-
-        public bool IsAnimated { get; }
     }
 }
 
@@ -42,7 +39,7 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
-            Pushing?.Invoke(this, new PopupNavigationEventArgs(page, animate));
+            Pushing?.Invoke(this, new PopupNavigationEventArgs(page));
             _popupStack.Add(page);
             page.Parent = Application.Current;
             page.SendAppearing();

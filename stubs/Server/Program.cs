@@ -55,13 +55,6 @@ namespace Server
             var gate = new SemaphoreSlim(1, 1);
             var json = new JsonSerializerOptions { PropertyNamingPolicy = null };
 
-            // The client builds some URLs as host + "/name", so "//name" must reach "/name".
-            app.Use((ctx, next) =>
-            {
-                if (ctx.Request.Path.Value?.Contains("//") == true)
-                    ctx.Request.Path = new PathString(System.Text.RegularExpressions.Regex.Replace(ctx.Request.Path.Value, "/{2,}", "/"));
-                return next(ctx);
-            });
             app.UseRouting();
 
             void Api(string path, Func<Call, object> handler, bool auth = true) => app.MapPost(path, async (HttpContext ctx) =>
@@ -457,7 +450,6 @@ namespace Server
             {
                 var plan = Store.Plans.FirstOrDefault(p => p.product_id == c.Str("productId"));
                 if (!Billing.AcceptPurchases || plan == null) return Fail("The purchase could not be verified.", 1109);
-                store.Purchases.Add((c.Me.Id, c.Str("productId"), c.Str("recieptcode"), c.Str("caseid")));
                 if (plan.is_subscription == 1) c.Me.Subscribed = true;
                 if (Case(c.Int("caseid")) is CaseRec k && k.PlaintiffId == c.Me.Id) k.Paid = true;
                 return Ok("Your purchase has been verified.", new { user_plan_status = "1" });

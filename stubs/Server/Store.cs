@@ -65,7 +65,6 @@ namespace Server
         public readonly List<NoteRec> Notes = new List<NoteRec>();
         public readonly Dictionary<int, FileRec> Files = new Dictionary<int, FileRec>();
         public readonly HashSet<(int user, int caseId)> Abuse = new HashSet<(int, int)>();
-        public readonly List<(int user, string product, string receipt, string caseId)> Purchases = new List<(int, string, string, string)>();
 
         public record Plan(int id, string product_id, string product_name, string product_desc, int is_subscription);
 

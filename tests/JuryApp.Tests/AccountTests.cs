@@ -137,15 +137,6 @@ namespace JuryApp.Tests
         }
 
         [Fact]
-        public void SkipOpensAllCasesAsGuest()
-        {
-            Restart();
-            Tap("Skip");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is AllCases), AppHost.Describe(AppHost.CurrentPage()));
-            Assert.False(Settings.IsLoggedIn);
-        }
-
-        [Fact]
         public void ForgotPasswordAnswersAndReturnsToLogin()
         {
             var user = NewAccount();

@@ -1,22 +1,11 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
+using JuryApp.Converters;
 
 namespace JuryApp.Core.Helpers
 {
     /// <summary>
-    /// Negates a bool, both ways.
+    /// Negates a bool, both ways: the NotConverter under the name these views use.
     /// </summary>
-    public class InverseBoolConverter : IValueConverter
+    public class InverseBoolConverter : NotConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return !(value is bool flag && flag);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return !(value is bool flag && flag);
-        }
     }
 }
