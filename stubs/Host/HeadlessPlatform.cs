@@ -101,7 +101,10 @@ namespace JuryApp.Host
         public bool IsInvokeRequired => false;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public string RuntimePlatform => Device.Android;
-        public void BeginInvokeOnMainThread(Action action) => action();
+        // Main-thread work runs inline on the caller's thread; Busy counts what is running now, so a driver can let it finish.
+        public static int Busy;
+        public void BeginInvokeOnMainThread(Action action) => OnMain(() => { action(); return true; });
+        static bool OnMain(Func<bool> work) { Interlocked.Increment(ref Busy); try { return work(); } finally { Interlocked.Decrement(ref Busy); } }
         public Ticker CreateTicker() => new NoAnimations();   // FadeTo/TranslateTo/... jump to their end value
         class NoAnimations : Ticker { public override bool SystemEnabled => false; protected override void EnableTimer() { } protected override void DisableTimer() { } }
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
@@ -121,7 +124,7 @@ namespace JuryApp.Host
             public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => throw new NotImplementedException();
         }
         public void OpenUriAction(Uri uri) => throw new NotImplementedException(nameof(OpenUriAction));
-        public async void StartTimer(TimeSpan interval, Func<bool> callback) { do await Task.Delay(interval); while (callback()); }
+        public async void StartTimer(TimeSpan interval, Func<bool> callback) { do await Task.Delay(interval); while (OnMain(callback)); }
         public void QuitApplication() => throw new NotImplementedException(nameof(QuitApplication));
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw new NotImplementedException(nameof(GetNativeSize));
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();

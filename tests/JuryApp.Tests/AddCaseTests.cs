@@ -29,7 +29,8 @@ namespace JuryApp.Tests
         {
             Restart();
             SignIn(user.Email, user.Password);
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is MyCases && !((MyCasesViewModel)AppHost.CurrentPage().BindingContext).IsBusy));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is MyCases && !((MyCasesViewModel)AppHost.CurrentPage().BindingContext).IsBusy),
+                AppHost.Describe(AppHost.CurrentPage()) + "busy=" + ((AppHost.CurrentPage().BindingContext as JuryApp.Core.ViewModels.BaseViewModel)?.IsBusy) + "\n" + string.Join("\n", AppHost.Alerts));
         }
 
         // My cases → add.

@@ -140,7 +140,7 @@ namespace JuryApp.Tests
             var end = DateTime.UtcNow.AddMilliseconds(ms);
             while (true)
             {
-                try { if (condition()) return true; } catch (Exception) { }
+                try { if (condition()) { SpinWait.SpinUntil(() => Volatile.Read(ref HeadlessPlatform.Busy) == 0, 2000); return true; } } catch (Exception) { }
                 if (DateTime.UtcNow > end) return false;
                 Thread.Sleep(20);
             }
