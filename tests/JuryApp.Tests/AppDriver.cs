@@ -12,6 +12,7 @@ using System.Threading;
 using System.Windows.Input;
 using JuryApp.Core.Helpers;
 using JuryApp.Host;
+using Microsoft.AspNetCore.Builder;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -28,6 +29,7 @@ namespace JuryApp.Tests
     {
         static readonly HttpClient Http = new HttpClient();
         static int _count;
+        static int _requests;   // requests the server is answering now
         static Func<AlertArguments, bool> _alertAnswer;
         static Func<ActionSheetArguments, string> _sheetAnswer;
 
@@ -47,6 +49,7 @@ namespace JuryApp.Tests
         static string StartServer()
         {
             var server = Server.ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            server.Use(async (context, next) => { Interlocked.Increment(ref _requests); try { await next(context); } finally { Interlocked.Decrement(ref _requests); } });
             server.StartAsync().GetAwaiter().GetResult();
             var url = server.Urls.First().TrimEnd('/') + "/";
             Environment.SetEnvironmentVariable("JURYAPP_API_URL", url);
@@ -59,6 +62,8 @@ namespace JuryApp.Tests
         /// </summary>
         public static App Restart(bool keepSignIn = false)
         {
+            var quiet = DateTime.UtcNow;   // the last test's app first ends what it started (requests, main-thread work)
+            SpinWait.SpinUntil(() => (Volatile.Read(ref _requests) > 0 || Volatile.Read(ref HeadlessPlatform.Busy) > 0 ? quiet = DateTime.UtcNow : quiet) < DateTime.UtcNow.AddMilliseconds(-300), 5000);
             var settings = Path.Combine(DataDir, "settings.json");
             Environment.SetEnvironmentVariable("JURYAPP_SETTINGS_FILE", settings);
             if (!keepSignIn)
@@ -178,7 +183,12 @@ namespace JuryApp.Tests
             .FirstOrDefault(e => (e is Label l && (l.Text ?? l.FormattedText?.ToString()) == text) || (e is Button b && b.Text == text));
 
         /// <summary>Taps the label or button showing text (or the view around it that holds the tap, else its ListView row).</summary>
-        public static void Tap(string text) => Tap(FindText(text) ?? throw new InvalidOperationException($"No \"{text}\" on {AppHost.Describe(AppHost.CurrentPage())}"));
+        public static void Tap(string text)
+        {
+            Element found = null;   // waited for, as the page may still be filling in
+            WaitUntil(() => (found = FindText(text)) != null);
+            Tap(found ?? throw new InvalidOperationException($"No \"{text}\" on {AppHost.Describe(AppHost.CurrentPage())}"));
+        }
 
         public static void Tap(Element element)
         {

@@ -116,7 +116,7 @@ namespace JuryApp.Tests
         {
             var user = SignInAndOpen<SettingsPage>("Settings");
             var toggle = All<Switch>().Single();
-            Assert.True(toggle.IsToggled);
+            Assert.True(WaitUntil(() => toggle.IsToggled));
             toggle.IsToggled = false;
             Assert.True(Alerted("Notifications are off."));
             Assert.Equal(0, (int)Post("login", new { email = user.Email, password = user.Password })["Data"]["notify_status"]);
