@@ -116,7 +116,8 @@ namespace JuryApp.Tests
         {
             var user = SignInAndOpen<SettingsPage>("Settings");
             var toggle = All<Switch>().Single();
-            Assert.True(WaitUntil(() => toggle.IsToggled));
+            var settings = (JuryApp.Core.ViewModels.SettingsViewModel)AppHost.CurrentPage().BindingContext;
+            Assert.True(WaitUntil(() => settings.UserData != null && toggle.IsToggled));   // the page has appeared and loaded the user
             toggle.IsToggled = false;
             Assert.True(Alerted("Notifications are off."));
             Assert.Equal(0, (int)Post("login", new { email = user.Email, password = user.Password })["Data"]["notify_status"]);
