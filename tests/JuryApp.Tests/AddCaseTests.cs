@@ -65,7 +65,7 @@ namespace JuryApp.Tests
         static void PickDefendant(Account defendant)
         {
             if (!(AppHost.CurrentPage() is DefendantSelectionPopup)) Tap("Select");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is DefendantSelectionPopup));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is DefendantSelectionPopup p && !((DefendantSelectionPopUpViewModel)p.BindingContext).IsBusy));
             var popup = (DefendantSelectionPopUpViewModel)AppHost.CurrentPage().BindingContext;
             Assert.True(WaitUntil(() => !popup.IsBusy));
             Run(popup.PerformDefendantSearchCommand, defendant.Email);
@@ -79,7 +79,7 @@ namespace JuryApp.Tests
         static void ChooseJurors(params Account[] jurors)
         {
             if (!(AppHost.CurrentPage() is PickJurorPopup)) Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
             var popup = (PickJurorPopUpViewModel)AppHost.CurrentPage().BindingContext;
             foreach (var juror in jurors)
             {
@@ -124,7 +124,7 @@ namespace JuryApp.Tests
             OpenAddCase(plaintiff);
             Submit();
             Assert.True(Alerted("Select a defendant."));
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is DefendantSelectionPopup));   // the page opens the picker
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is DefendantSelectionPopup p && !((DefendantSelectionPopUpViewModel)p.BindingContext).IsBusy));   // the page opens the picker
             PickDefendant(defendant);
 
             Submit();
@@ -176,7 +176,7 @@ namespace JuryApp.Tests
             PickDate(2);
             Tap("+");
             Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
             var pick = (PickJurorPopUpViewModel)AppHost.CurrentPage().BindingContext;
             Tap("Automatically");
             Assert.True(WaitUntil(() => pick.SelectedJurorList.Count == 1));
@@ -332,7 +332,7 @@ namespace JuryApp.Tests
             Assert.Equal(6, Vm.Case.NumOfJurors);
             for (var i = 0; i < 5; i++) Tap("-");
             Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
             Tap("Cancel");
             Tap("+");
             Tap("+");
@@ -350,7 +350,7 @@ namespace JuryApp.Tests
                 Tap("Save");
             }
             finally { Environment.SetEnvironmentVariable("JURYAPP_CONTACTS_FILE", null); }
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
             Tap("Save");
             Assert.True(WaitUntil(() => AppHost.CurrentPage() is AddCase));
             Assert.Equal(3, Vm.JurorListToShow.Count);
