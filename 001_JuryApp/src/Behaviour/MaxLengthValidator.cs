@@ -3,19 +3,19 @@ using Xamarin.Forms;
 namespace JuryApp.Behaviour
 {
     /// <summary>
-    /// Cuts the editor's text back to MaxLength characters whenever it grows past it.
+    /// Cuts the input's text back to MaxLength characters whenever it grows past it.
     /// </summary>
-    public class EditorMaxLengthValidator : Behavior<Editor>
+    public class MaxLengthValidator<T> : Behavior<T> where T : InputView
     {
         public int MaxLength { get; set; }
 
-        protected override void OnAttachedTo(Editor bindable)
+        protected override void OnAttachedTo(T bindable)
         {
             base.OnAttachedTo(bindable);
             bindable.TextChanged += OnTextChanged;
         }
 
-        protected override void OnDetachingFrom(Editor bindable)
+        protected override void OnDetachingFrom(T bindable)
         {
             bindable.TextChanged -= OnTextChanged;
             base.OnDetachingFrom(bindable);
@@ -25,8 +25,16 @@ namespace JuryApp.Behaviour
         {
             if (e.NewTextValue != null && e.NewTextValue.Length > MaxLength)
             {
-                ((Editor)sender).Text = e.NewTextValue.Substring(0, MaxLength);
+                ((T)sender).Text = e.NewTextValue.Substring(0, MaxLength);
             }
         }
+    }
+
+    public class EntryMaxLengthValidator : MaxLengthValidator<Entry>
+    {
+    }
+
+    public class EditorMaxLengthValidator : MaxLengthValidator<Editor>
+    {
     }
 }
