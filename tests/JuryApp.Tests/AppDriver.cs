@@ -11,6 +11,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using System.Windows.Input;
 using JuryApp.Core.Helpers;
+using JuryApp.Core.ViewModels;
 using JuryApp.Host;
 using Microsoft.AspNetCore.Builder;
 using Rg.Plugins.Popup.Services;
@@ -30,6 +31,8 @@ namespace JuryApp.Tests
         static readonly HttpClient Http = new HttpClient();
         static int _count;
         static int _requests;   // requests the server is answering now
+        static int _activity;   // bumped by each request the server takes and each step the driver takes
+        static int _settled = -1;   // _activity when the app was last seen settled
         static Func<AlertArguments, bool> _alertAnswer;
         static Func<ActionSheetArguments, string> _sheetAnswer;
 
@@ -49,7 +52,7 @@ namespace JuryApp.Tests
         static string StartServer()
         {
             var server = Server.ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
-            server.Use(async (context, next) => { Interlocked.Increment(ref _requests); try { await next(context); } finally { Interlocked.Decrement(ref _requests); } });
+            server.Use(async (context, next) => { Interlocked.Increment(ref _requests); Interlocked.Increment(ref _activity); try { await next(context); } finally { Interlocked.Decrement(ref _requests); } });
             server.StartAsync().GetAwaiter().GetResult();
             var url = server.Urls.First().TrimEnd('/') + "/";
             Environment.SetEnvironmentVariable("JURYAPP_API_URL", url);
@@ -62,8 +65,7 @@ namespace JuryApp.Tests
         /// </summary>
         public static App Restart(bool keepSignIn = false)
         {
-            var quiet = DateTime.UtcNow;   // the last test's app first ends what it started (requests, main-thread work)
-            SpinWait.SpinUntil(() => (Volatile.Read(ref _requests) > 0 || Volatile.Read(ref HeadlessPlatform.Busy) > 0 ? quiet = DateTime.UtcNow : quiet) < DateTime.UtcNow.AddMilliseconds(-300), 5000);
+            Settle(DateTime.UtcNow.AddSeconds(30), true, 1200);   // the last test's app first ends what it started, a search typed (sent 1 s later) too
             var settings = Path.Combine(DataDir, "settings.json");
             Environment.SetEnvironmentVariable("JURYAPP_SETTINGS_FILE", settings);
             if (!keepSignIn)
@@ -139,29 +141,72 @@ namespace JuryApp.Tests
             return JsonNode.Parse(response.Content.ReadAsStringAsync().GetAwaiter().GetResult()).AsObject();
         }
 
-        /// <summary>Polls condition until true (handlers are async void); false after ms.</summary>
-        public static bool WaitUntil(Func<bool> condition, int ms = 5000)
+        /// <summary>Polls condition, each time once the app has settled, until true (handlers are async void); false after ms.</summary>
+        public static bool WaitUntil(Func<bool> condition, int ms = 30000)
         {
             var end = DateTime.UtcNow.AddMilliseconds(ms);
-            while (true)
+            for (var first = true; ; first = false)
             {
-                try { if (condition()) { SpinWait.SpinUntil(() => Volatile.Read(ref HeadlessPlatform.Busy) == 0, 2000); return true; } } catch (Exception) { }
+                Settle(end, first);
+                _waiting = true;
+                try { if (condition()) return true; } catch (Exception) { } finally { _waiting = false; }
                 if (DateTime.UtcNow > end) return false;
                 Thread.Sleep(20);
             }
         }
 
-        /// <summary>The visible elements under root (default: the page shown), with the rows of its ListViews, depth first.</summary>
+        static bool _waiting;   // a condition is being read, the app already settled
+
+        /// <summary>
+        /// Waits until the app has finished what the last step started: no request at the server, no main-thread work
+        /// under way, the page's view model not busy, for a quiet spell of quietMs; at once when it was seen so and nothing
+        /// happened since, unless force; gives up at end.
+        /// </summary>
+        static void Settle(DateTime end, bool force = false, int quietMs = 150)
+        {
+            var seen = Volatile.Read(ref _activity);
+            if (!force && seen == _settled && !Working()) return;
+            var quiet = DateTime.UtcNow;
+            while (DateTime.UtcNow - quiet < TimeSpan.FromMilliseconds(quietMs) && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(10);
+                if (Working() || seen != Volatile.Read(ref _activity)) (quiet, seen) = (DateTime.UtcNow, Volatile.Read(ref _activity));
+            }
+            _settled = seen;
+        }
+
+        static void Settle() => Settle(DateTime.UtcNow.AddSeconds(30));
+
+        static bool Working()
+        {
+            try { return Volatile.Read(ref _requests) > 0 || Volatile.Read(ref HeadlessPlatform.Busy) > 0 || (AppHost.CurrentPage()?.BindingContext as BaseViewModel)?.IsBusy == true; }
+            catch (Exception) { return true; }   // the page is being swapped
+        }
+
+        /// <summary>A step the driver takes: once the app has settled, then counted, so that the next read waits for what it starts.</summary>
+        static void Step(Action step)
+        {
+            Settle();
+            try { step(); } finally { Interlocked.Increment(ref _activity); }
+        }
+
+        /// <summary>The visible elements under root (default: the page shown), with the rows of its ListViews, depth first; read once the app has settled.</summary>
         public static IEnumerable<Element> Visible(Element root = null)
         {
-            foreach (var e in AppHost.Elements(root ?? AppHost.CurrentPage()))
+            if (!_waiting) Settle();
+            return Rows(root ?? AppHost.CurrentPage());
+        }
+
+        static IEnumerable<Element> Rows(Element root)
+        {
+            foreach (var e in AppHost.Elements(root))
             {
                 yield return e;
                 if (e is ListView list)
                     foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems)
                     {
                         yield return cell;
-                        foreach (var c in Visible(cell)) yield return c;
+                        foreach (var c in Rows(cell)) yield return c;
                     }
             }
         }
@@ -172,8 +217,8 @@ namespace JuryApp.Tests
         /// <summary>The element named x:Name on the page shown (its own names or a template's).</summary>
         public static T Find<T>(string name) where T : class
         {
-            var page = AppHost.CurrentPage();
-            foreach (var e in new Element[] { page }.Concat(Visible(page)))
+            var visible = Visible();
+            foreach (var e in new Element[] { AppHost.CurrentPage() }.Concat(visible))
                 if (NameScope.GetNameScope(e)?.FindByName(name) is T found) return found;
             return null;
         }
@@ -190,7 +235,7 @@ namespace JuryApp.Tests
             Tap(found ?? throw new InvalidOperationException($"No \"{text}\" on {AppHost.Describe(AppHost.CurrentPage())}"));
         }
 
-        public static void Tap(Element element)
+        public static void Tap(Element element) => Step(() =>
         {
             var cell = element as Cell;
             for (var e = element; cell == null && e != null; e = e.Parent) cell = e as Cell;
@@ -199,13 +244,13 @@ namespace JuryApp.Tests
             {
                 list.NotifyRowTapped(((ITemplatedItemsView<Cell>)list).TemplatedItems.GetGlobalIndexOfItem(cell.BindingContext), cell);
             }
-        }
+        });
 
-        public static void Type(InputView view, string text) => view.Text = text;
+        public static void Type(InputView view, string text) => Step(() => view.Text = text);
 
         public static void Type(string name, string text) => Type(Find<InputView>(name), text);
 
         /// <summary>Runs a bound command as a tap would (its async part goes on; wait with WaitUntil).</summary>
-        public static void Run(ICommand command, object parameter = null) => command.Execute(parameter);
+        public static void Run(ICommand command, object parameter = null) => Step(() => command.Execute(parameter));
     }
 }
