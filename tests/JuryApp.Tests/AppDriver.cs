@@ -2,6 +2,7 @@
 // restarted through AppHost as Program starts it, and a user's steps (type, tap, wait) on the page shown.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -65,7 +66,7 @@ namespace JuryApp.Tests
         /// </summary>
         public static App Restart(bool keepSignIn = false)
         {
-            Settle(DateTime.UtcNow.AddSeconds(30), true, 1200);   // the last test's app first ends what it started, a search typed (sent 1 s later) too
+            Settle(force: true, quietMs: 300);   // the last test's app first ends what it started
             var settings = Path.Combine(DataDir, "settings.json");
             Environment.SetEnvironmentVariable("JURYAPP_SETTINGS_FILE", settings);
             if (!keepSignIn)
@@ -159,11 +160,13 @@ namespace JuryApp.Tests
 
         /// <summary>
         /// Waits until the app has finished what the last step started: no request at the server, no main-thread work
-        /// under way, the page's view model not busy, for a quiet spell of quietMs; at once when it was seen so and nothing
-        /// happened since, unless force; gives up at end.
+        /// under way, no delayed step pending (a search sent 1 s after the last key), the page's view model not busy,
+        /// for a quiet spell of quietMs; at once when it was seen so and nothing happened since, unless force; gives up
+        /// at end (default: in 30 s).
         /// </summary>
-        static void Settle(DateTime end, bool force = false, int quietMs = 150)
+        static void Settle(DateTime? until = null, bool force = false, int quietMs = 150)
         {
+            var end = until ?? DateTime.UtcNow.AddSeconds(30);
             var seen = Volatile.Read(ref _activity);
             if (!force && seen == _settled && !Working()) return;
             var quiet = DateTime.UtcNow;
@@ -175,12 +178,37 @@ namespace JuryApp.Tests
             _settled = seen;
         }
 
-        static void Settle() => Settle(DateTime.UtcNow.AddSeconds(30));
-
         static bool Working()
         {
-            try { return Volatile.Read(ref _requests) > 0 || Volatile.Read(ref HeadlessPlatform.Busy) > 0 || (AppHost.CurrentPage()?.BindingContext as BaseViewModel)?.IsBusy == true; }
+            try { return Volatile.Read(ref _requests) > 0 || Volatile.Read(ref HeadlessPlatform.Busy) > 0 || Delays.Pending() || (AppHost.CurrentPage()?.BindingContext as BaseViewModel)?.IsBusy == true; }
             catch (Exception) { return true; }   // the page is being swapped
+        }
+
+        /// <summary>The app's Task.Delay calls under way (the runtime's task events), such as its debounces; one begun more than 5 s ago is not counted.</summary>
+        sealed class Delays : EventListener
+        {
+            static readonly Delays Listener = new Delays();
+            readonly Dictionary<int, DateTime> _begun = new Dictionary<int, DateTime>();
+
+            public static bool Pending()
+            {
+                lock (Listener._begun) return Listener._begun.Values.Any(t => t > DateTime.UtcNow.AddSeconds(-5));
+            }
+
+            protected override void OnEventSourceCreated(EventSource source)
+            {
+                if (source.Name == "System.Threading.Tasks.TplEventSource") EnableEvents(source, EventLevel.Informational, (EventKeywords)8);   // AsyncCausalityOperation
+            }
+
+            protected override void OnEventWritten(EventWrittenEventArgs e)
+            {
+                if (e.EventName == "TraceOperationBegin" && (string)e.Payload[1] == "Task.Delay" && FromApp()) lock (_begun) _begun[(int)e.Payload[0]] = DateTime.UtcNow;
+                else if (e.EventName == "TraceOperationEnd") lock (_begun) _begun.Remove((int)e.Payload[0]);
+            }
+
+            // Called by the app or by the host for it (JuryApp, JuryApp.Core, JuryApp.Host), not by the test runner.
+            static bool FromApp() => new System.Diagnostics.StackTrace().GetFrames().Any(f =>
+                f.GetMethod()?.DeclaringType?.Assembly.GetName().Name is "JuryApp" or "JuryApp.Core" or "JuryApp.Host");
         }
 
         /// <summary>A step the driver takes: once the app has settled, then counted, so that the next read waits for what it starts.</summary>
