@@ -27,20 +27,30 @@ namespace JuryApp.Host
             {
                 var answer = p.AlertAnswer(a);
                 AppHost.Record($"Alert \"{a.Title}\": \"{a.Message}\" [{a.Accept}|{a.Cancel}] -> {(answer ? a.Accept : a.Cancel)}");
-                a.SetResult(answer);
+                Later(() => a.SetResult(answer));
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(p, Page.ActionSheetSignalName, (_, a) =>
             {
                 var answer = p.SheetAnswer(a);
                 AppHost.Record($"ActionSheet \"{a.Title}\": [{string.Join(", ", a.Buttons)}|{a.Destruction}|{a.Cancel}] -> {answer}");
-                a.SetResult(answer);
+                Later(() => a.SetResult(answer));
             });
             MessagingCenter.Subscribe<Page, PromptArguments>(p, Page.PromptSignalName, (_, a) =>
             {
                 AppHost.Record($"Prompt \"{a.Title}\": \"{a.Message}\" -> {a.InitialValue}");
-                a.SetResult(a.InitialValue);
+                Later(() => a.SetResult(a.InitialValue));
             });
             return p;
+        }
+
+        // The user's answer is a later event, as a tap on the phone is: it waits while AnswerGate is shut (a driver shuts it
+        // while its user acts), so the tap or set that showed the dialog has finished before the dialog's await goes on.
+        // Counted in Busy until answered.
+        public static readonly ManualResetEventSlim AnswerGate = new ManualResetEventSlim(true);
+        static void Later(Action answer)
+        {
+            Interlocked.Increment(ref Busy);
+            Task.Run(() => { try { AnswerGate.Wait(); answer(); } finally { Interlocked.Decrement(ref Busy); } });
         }
 
         // Page.DisplayAlert/ActionSheet/Prompt only send their message once the page IsPlatformEnabled (a renderer sets it on

@@ -170,11 +170,16 @@ namespace JuryApp.Tests
             var seen = Volatile.Read(ref _activity);
             if (!force && seen == _settled && !Working()) return;
             var quiet = DateTime.UtcNow;
-            while (DateTime.UtcNow - quiet < TimeSpan.FromMilliseconds(quietMs) && DateTime.UtcNow < end)
+            HeadlessPlatform.AnswerGate.Set();   // the user answers dialogs only while looking, not while the test acts
+            try
             {
-                Thread.Sleep(10);
-                if (Working() || seen != Volatile.Read(ref _activity)) (quiet, seen) = (DateTime.UtcNow, Volatile.Read(ref _activity));
+                while (DateTime.UtcNow - quiet < TimeSpan.FromMilliseconds(quietMs) && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(10);
+                    if (Working() || seen != Volatile.Read(ref _activity)) (quiet, seen) = (DateTime.UtcNow, Volatile.Read(ref _activity));
+                }
             }
+            finally { HeadlessPlatform.AnswerGate.Reset(); }
             _settled = seen;
         }
 
