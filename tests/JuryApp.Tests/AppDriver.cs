@@ -1,6 +1,7 @@
 // Shared test helpers: one in-process backend (stubs/Server) and one temp data folder for the run, the app
 // restarted through AppHost as Program starts it, and a user's steps (type, tap, wait) on the page shown.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;
 using System.IO;
@@ -40,6 +41,9 @@ namespace JuryApp.Tests
         /// <summary>The server's base address with its trailing "/", as JURYAPP_API_URL holds it.</summary>
         public static readonly string ApiUrl = StartServer();
 
+        /// <summary>Paths (as the app names them, "case/list") that the server answers with an empty body, which the app reads as no reply; emptied by Restart.</summary>
+        public static readonly ConcurrentDictionary<string, bool> EmptyReplies = new ConcurrentDictionary<string, bool>();
+
         /// <summary>The run's data folder (settings file, Documents, Library).</summary>
         public static readonly string DataDir = MakeDataDir();
 
@@ -53,7 +57,7 @@ namespace JuryApp.Tests
         static string StartServer()
         {
             var server = Server.ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
-            server.Use(async (context, next) => { Interlocked.Increment(ref _requests); Interlocked.Increment(ref _activity); try { await next(context); } finally { Interlocked.Decrement(ref _requests); } });
+            server.Use(async (context, next) => { Interlocked.Increment(ref _requests); Interlocked.Increment(ref _activity); try { if (!EmptyReplies.ContainsKey(context.Request.Path.Value.TrimStart('/'))) await next(context); } finally { Interlocked.Decrement(ref _requests); } });
             server.StartAsync().GetAwaiter().GetResult();
             var url = server.Urls.First().TrimEnd('/') + "/";
             Environment.SetEnvironmentVariable("JURYAPP_API_URL", url);
@@ -77,6 +81,7 @@ namespace JuryApp.Tests
             var shared = JuryAppSettings.SharedInstance;   // a new process starts with none of its in-memory refresh requests
             shared.IsMyCaseRefreshRequired = shared.IsInvitationRefreshRequired = shared.IsNotificationRefreshRequired = false;
             lock (AppHost.Alerts) AppHost.Alerts.Clear();
+            EmptyReplies.Clear();
             if (PopupNavigation.Instance.PopupStack.Any()) PopupNavigation.Instance.PopAllAsync();
             if (AppHost.Platform != null)
             {
