@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using JuryApp.Core.Helpers;
 using JuryApp.Host;
 using JuryApp.Views;
 using Xamarin.Forms;
@@ -51,6 +53,16 @@ namespace JuryApp.Tests
                 Assert.True(WaitUntil(() => AppHost.CurrentPage().GetType() == page), item + " shows " + AppHost.CurrentPage());
             }
             Assert.Empty(AppHost.Alerts);
+        }
+
+        [Fact]
+        public void LogIsWrittenWhenTheLibraryFolderIsMissing()
+        {
+            Restart();
+            var library = Path.Combine(DataDir, "Library");
+            Directory.Delete(library, true);   // a phone's first log: only Documents exists
+            Logger.Warn("first entry");
+            Assert.Contains("first entry", File.ReadAllText(Path.Combine(library, "JA_LogWarning.log")));
         }
     }
 }

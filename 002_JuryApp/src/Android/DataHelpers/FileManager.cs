@@ -13,13 +13,13 @@ namespace JuryApp.Droid.DataHelpers
         public void WriteToLogFileAsync(string filename, string content)
         {
             var path = String.Empty;
-            // Any failure, such as a missing Library folder, is swallowed, so logging never
-            // throws.
+            // Any failure is swallowed, so logging never throws.
             try
             {
                 var folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                // Logs go to a Library folder beside the documents folder.
+                // Logs go to a Library folder beside the documents folder, made when missing.
                 path = Path.Combine(folder, "..", "Library");
+                Directory.CreateDirectory(path);
 
                 // Spaces become underscores, e.g. "app log" gives "app_log.log".
                 var fname = filename.Replace(" ", "_") + ".log";
