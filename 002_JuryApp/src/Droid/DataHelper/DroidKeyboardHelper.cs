@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Views;
 using Android.Views.InputMethods;
 using JuryApp.Core.Interfaces;
+using Plugin.CurrentActivity;
 
 [assembly: Xamarin.Forms.Dependency(typeof(JuryApp.Droid.DataHelper.DroidKeyboardHelper))]
 
@@ -13,11 +14,12 @@ namespace JuryApp.Droid.DataHelper
     {
         public void HideKeyboard()
         {
-            var context = global::Android.App.Application.Context;
+            // The activity on screen, which MainActivity registers; the application context is never one.
+            var context = CrossCurrentActivity.Current.Activity;
 
             // Hides the keyboard provided that the context is the actual UI activity
-            var inputMethodManager = context.GetSystemService(Context.InputMethodService) as InputMethodManager;
-            // Does nothing unless the context is an Activity.
+            var inputMethodManager = context?.GetSystemService(Context.InputMethodService) as InputMethodManager;
+            // Does nothing while no Activity is current.
             if (inputMethodManager != null && context is Activity)
             {
                 var activity = context as Activity;
