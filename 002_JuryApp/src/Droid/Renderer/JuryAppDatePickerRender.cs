@@ -31,7 +31,8 @@ namespace JuryApp.Droid.Renderer
                         // In an en-US culture this reads as the date, followed by " at 11:59 PM".
                         Control.Text = datetext.ToString("MMM dd yyyy") + " at " + datetext.ToString("hh:mm tt");
                         Control.SetTextColor(element.TextColor.ToAndroid());
-                        element.Text = element.Date.ToString("MMM dd yyyy") + " at " + element.Date.ToString("hh:mm tt");
+                        // Date keeps midnight (DatePicker drops the time), so Text takes the 23:59 too.
+                        element.Text = datetext.ToString("MMM dd yyyy") + " at " + datetext.ToString("hh:mm tt");
                         break;
                     case "IsFocused":
                         // A date on the same day as MinimumDate counts as unset and clears Text.
