@@ -21,6 +21,11 @@ namespace JuryApp.Droid.Renderer
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Label> e)
         {
             base.OnElementChanged(e);
+            // A detached renderer (no element) or a label with no text yet has nothing to parse.
+            if (Element?.Text == null)
+            {
+                return;
+            }
             // The overload that takes options exists only from API 24. Older versions use the
             // single-argument form.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
