@@ -20,9 +20,19 @@ namespace JuryApp.Droid.Localization
 		public void SetLocale()
 		{
 			Java.Util.Locale androidLocale = Java.Util.Locale.Default;
-			// A Java locale such as "en_US" becomes the .NET culture name "en-US".
-			var netLanguage = androidLocale.ToString().Replace("_", "-");
-			var ci = new CultureInfo(netLanguage);
+			// A Java locale such as "en_US" becomes the .NET culture name "en-US" through its language
+			// tag, which also spells a script ("zh_CN_#Hans" gives "zh-Hans-CN") and gives legacy codes
+			// their current form ("iw" gives "he"). A name .NET does not know keeps the current culture.
+			var netLanguage = androidLocale.ToLanguageTag();
+			CultureInfo ci;
+			try
+			{
+				ci = new CultureInfo(netLanguage);
+			}
+			catch (CultureNotFoundException)
+			{
+				ci = CultureInfo.CurrentCulture;
+			}
 			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
 			System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
 		}
@@ -32,8 +42,16 @@ namespace JuryApp.Droid.Localization
 		public CultureInfo GetCurrent()
 		{
 			Java.Util.Locale androidLocale = Java.Util.Locale.Default;
-			var netLanguage = androidLocale.ToString().Replace("_", "-");
-			var ci = new CultureInfo(netLanguage);
+			var netLanguage = androidLocale.ToLanguageTag();
+			CultureInfo ci;
+			try
+			{
+				ci = new CultureInfo(netLanguage);
+			}
+			catch (CultureNotFoundException)
+			{
+				ci = CultureInfo.CurrentCulture;
+			}
 			System.Threading.Thread.CurrentThread.CurrentCulture = ci;
 			System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
 			System.Console.WriteLine("thread:  " + System.Threading.Thread.CurrentThread.CurrentCulture);
