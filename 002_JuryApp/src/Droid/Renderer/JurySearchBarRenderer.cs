@@ -34,11 +34,9 @@ class JurySearchBarRenderer : SearchBarRenderer
                     var searchIcon = (ImageView)((SearchView)Control).FindViewById(((SearchView)Control).Resources.GetIdentifier("android:id/search_mag_icon", null, null));
                     searchIcon.SetImageResource(Resource.Drawable.icon_seach);
 
-                    // The plate background is made transparent, then tinted with
-                    // SearchBarLineColor.
-                    searchPlate.SetBackgroundColor(Android.Graphics.Color.Transparent);
-
-                    searchPlate.Background.SetColorFilter(searchbarLineColor.ToAndroid(), PorterDuff.Mode.Multiply);
+                    // The plate's own background is its underline (an alpha mask); SrcIn paints it in
+                    // SearchBarLineColor, so Transparent hides it. Mutate keeps the tint to this bar.
+                    searchPlate.Background.Mutate().SetColorFilter(searchbarLineColor.ToAndroid(), PorterDuff.Mode.SrcIn);
 
                     var closebtnId = ((SearchView)Control).Context.Resources.GetIdentifier("android:id/search_close_btn", null, null);
                     var btnX = searchView.FindViewById(closebtnId);
