@@ -163,7 +163,9 @@ namespace JuryApp.Droid
                 intent.PutExtra(key, data[key]);
             }
 
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.UpdateCurrent);
+            // The notification's id is the request code, so each shown notification keeps its own
+            // extras; UpdateCurrent refreshes only the one that a later push with the same id replaces.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this, notificationId, intent, PendingIntentFlags.UpdateCurrent);
 
             var notificationManager = NotificationManager.FromContext(this);
 
