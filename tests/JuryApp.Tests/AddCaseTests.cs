@@ -323,6 +323,37 @@ namespace JuryApp.Tests
         }
 
         [Fact]
+        public void GoingPrivateRemovesTwoPhoneContactJurors()
+        {
+            var plaintiff = NewAccount("Pia");
+            var contacts = Path.Combine(DataDir, "contacts.txt");
+            File.WriteAllLines(contacts, new[] { "Uncle Bob,555-0100", "Aunt May,555-0101" });
+            Environment.SetEnvironmentVariable("JURYAPP_CONTACTS_FILE", contacts);
+            try
+            {
+                OpenAddCase(plaintiff);
+                Tap("+");
+                Tap("+");
+                Tap("Pick jurors");
+                Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+                Tap("Phone contacts");
+                Assert.True(WaitUntil(() => FindText("Aunt May") != null));
+                Tap("Uncle Bob");
+                Tap("Aunt May");
+                Tap("Save");
+            }
+            finally { Environment.SetEnvironmentVariable("JURYAPP_CONTACTS_FILE", null); }
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Tap("Save");
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is AddCase && Vm.JurorListToShow.Count == 2));
+
+            AppHost.Platform.AlertAnswer = a => true;
+            Tap("Private");                                                                       // neither contact takes private cases
+            Assert.True(WaitUntil(() => Vm.IsPrivateCase && Vm.JurorListToShow.Count == 0));
+            Assert.Equal(0, Vm.Case.NumOfJurors);
+        }
+
+        [Fact]
         public void JurorCountStopsAtSixAndAtThePickedJurorsAndContactsFollowALaterCount()
         {
             var (plaintiff, juror) = (NewAccount("Pen"), NewAccount("Jo"));

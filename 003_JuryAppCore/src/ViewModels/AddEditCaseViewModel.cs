@@ -816,12 +816,12 @@ namespace JuryApp.Core.ViewModels
                 // This runs after every assignment above, because those assignments read Case and
                 // each read sets the flag again.
                 IsChangedValues = false;
-                OldTime = Case.TimeFrame;
-                if (Case.CaseDocuments != null)
+                OldTime = caseDetail.TimeFrame;
+                if (caseDetail.CaseDocuments != null)
                 {
                     // FileSize is parsed as a float for every document. A value that cannot be
                     // parsed throws here.
-                    TotalSize = Case.CaseDocuments.Sum(a => float.Parse(a.FileSize));
+                    TotalSize = caseDetail.CaseDocuments.Sum(a => float.Parse(a.FileSize));
                 }
             }
         }
@@ -920,9 +920,9 @@ namespace JuryApp.Core.ViewModels
                 {
                     foreach (var jurorToRemove in JurorsToBeRemoved)
                     {
-                        // Removal is matched by JurorId, and Single throws unless exactly one
-                        // juror has that id.
-                        Case.JurorList.Remove(Case.JurorList.Single(s => s.JurorId == jurorToRemove.JurorId));
+                        // Removal is by reference, so jurors with no id (phone contacts) are
+                        // each removed once.
+                        Case.JurorList.Remove(jurorToRemove);
                     }
 
                     // The requested juror count is reduced to the number still added, so it stays
