@@ -200,6 +200,25 @@ namespace JuryApp.Tests
         }
 
         [Fact]
+        public void FacebookSignInWithNoReplyLeavesLoginUsable()
+        {
+            var user = NewAccount("Fay");
+            Restart();
+            CrossFacebookClient.Current.Account = new FacebookAccount { Id = "fb" + Guid.NewGuid().ToString("N"), Email = user.Email, FirstName = "Fay", LastName = "Book", Token = "fbtoken" };
+            EmptyReplies["signup"] = true;                                   // the account is verified, its sign-in gets no reply
+            try
+            {
+                Tap(All<Image>().First(i => (i.Source as FileImageSource)?.File == "icn_facebook"));
+                Assert.True(WaitUntil(() => !((Core.ViewModels.BaseViewModel)AppHost.CurrentPage().BindingContext).IsBusy));
+            }
+            finally { CrossFacebookClient.Current.Account = null; EmptyReplies.Clear(); }
+            Assert.IsType<Login>(AppHost.CurrentPage());
+
+            SignIn(user.Email, user.Password);
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is MyCases), AppHost.Describe(AppHost.CurrentPage()));
+        }
+
+        [Fact]
         public void SignOutShowsLoginAlsoAfterRestart()
         {
             var user = NewAccount("Out");

@@ -399,8 +399,8 @@ namespace JuryApp.Core.ViewModels
 
         /// <summary>
         /// Facebook flow. IsBusy is set without being checked first. On the success path it is
-        /// cleared by OnApiCallCompleted in ExecuteFacebookLoginOrSignup, and the other two
-        /// branches clear it directly.
+        /// cleared by OnApiCallCompleted in ExecuteFacebookLoginOrSignup or in its catch, and the
+        /// other two branches clear it directly.
         /// </summary>
         async Task ExecuteFacebookLoginCommand()
         {
@@ -417,9 +417,17 @@ namespace JuryApp.Core.ViewModels
 
             if (!string.IsNullOrEmpty(facebookProfile?.FacebookId))
             {
-                // Not in a try. An exception from the verify or register calls leaves IsBusy and
-                // IsLoading set.
-                await ExecuteFacebookLoginOrSignup(facebookProfile);
+                // An exception from the verify or register calls is logged, and IsBusy and
+                // IsLoading are cleared as OnApiCallCompleted would.
+                try
+                {
+                    await ExecuteFacebookLoginOrSignup(facebookProfile);
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error("Ooops! Something went wrong while Processing ExecuteFacebookLoginCommand. Exception: {0}", ex.ToString());
+                    OnApiCallCompleted();
+                }
             }
             else if (facebookProfile?.ActionStatus == FacebookActionStatus.Canceled)
             {
