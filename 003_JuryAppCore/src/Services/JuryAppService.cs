@@ -75,7 +75,7 @@ namespace JuryApp.Core.Services
 
 
             } catch (Exception ex) {
-                profilePicResponse = GetResponseFromExeception (profilePicResponse, ex);
+                profilePicResponse = GetResponseFromExeception (new ProfilePicUpdateResponse (), ex);
             }
 
             return profilePicResponse;
@@ -100,7 +100,7 @@ namespace JuryApp.Core.Services
 
 
             } catch (Exception ex) {
-                profileUpdateResponse = GetResponseFromExeception (profileUpdateResponse, ex);
+                profileUpdateResponse = GetResponseFromExeception (new ProfileUpdateResponse (), ex);
             }
 
             return profileUpdateResponse;
@@ -410,7 +410,7 @@ namespace JuryApp.Core.Services
 
 
             } catch (Exception ex) {
-                documentUploadResponse = GetResponseFromExeception (documentUploadResponse, ex);
+                documentUploadResponse = GetResponseFromExeception (new DocumentUploadResponse (), ex);
             }
 
             return documentUploadResponse;
@@ -794,7 +794,7 @@ namespace JuryApp.Core.Services
 
 
             } catch (Exception ex) {
-                updateTokenResponse = GetResponseFromExeception (updateTokenResponse, ex);
+                updateTokenResponse = GetResponseFromExeception (new UpdateTokenResponse (), ex);
             }
 
             return updateTokenResponse;
