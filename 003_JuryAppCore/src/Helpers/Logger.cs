@@ -24,8 +24,8 @@ namespace JuryApp.Core.Helpers
         {
             string messageText = message;
             // A call with no extra arguments passes an empty array, not null, so the message is
-            // still run through string.Format and a stray brace in it throws FormatException.
-            if (args != null)
+            // only run through string.Format when arguments are given.
+            if (args != null && args.Length > 0)
             {
                 messageText = string.Format(message, args);
             }
@@ -57,7 +57,7 @@ namespace JuryApp.Core.Helpers
         public static void Error(string message, params object[] args)
         {
             string messageText = message;
-            if (args != null)
+            if (args != null && args.Length > 0)
             {
                 messageText = string.Format(message, args);
             }
@@ -88,7 +88,7 @@ namespace JuryApp.Core.Helpers
         public static void Critical(string message, params object[] args)
         {
             string messageText = message;
-            if (args != null)
+            if (args != null && args.Length > 0)
             {
                 messageText = string.Format(message, args);
             }
