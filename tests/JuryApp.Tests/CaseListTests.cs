@@ -311,6 +311,21 @@ namespace JuryApp.Tests
         }
 
         [Fact]
+        public void GuestCaseDetailsShowTheListedDocuments()
+        {
+            var (a, b) = (NewAccount("Ann"), NewAccount("Ben"));
+            var id = FileCase(a, b, text: "A guest reads the deed.");
+            Upload(a, id, "deed.pdf");
+            Restart();
+            Tap("Skip");
+            Assert.True(WaitUntil(() => Shows<AllCases>() && Cases().Any(c => c.CaseID == id)));
+            Tap(FindText($"CASE-{id:D4}"));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is CaseDetailsPage && FindText("A guest reads the deed.") != null));
+            Assert.True(WaitUntil(() => Vm<CaseDetailsViewModel>().ShowDocumentList));
+            Assert.Equal("deed.pdf", Assert.Single(Vm<CaseDetailsViewModel>().CaseDocumentList).DocumentName);
+        }
+
+        [Fact]
         public void CaseDetailsByIdTakeTheRoleFromTheFetchedCase()
         {
             var (a, me) = (NewAccount("Ann"), NewAccount("Jay"));

@@ -159,6 +159,9 @@ namespace JuryApp.Core.ViewModels
         {
             if (!Settings.IsLoggedIn)
             {
+                // No fetch follows, so the passed-in documents are shown as they are.
+                IsLoadingDocuments = false;
+                SetDcoumentList(Case);
                 base.OnViewAppearing();
                 return;
             }
@@ -345,9 +348,7 @@ namespace JuryApp.Core.ViewModels
                 }
                 else
                 {
-                    // If the response is null, reading Message throws here, and the catch block
-                    // logs the exception.
-                    await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 }
                 OnApiCallCompleted();
             }
