@@ -3,6 +3,7 @@ using JuryApp.Core.ViewModels;
 using JuryApp.Host;
 using JuryApp.Views;
 using Xamarin.Forms;
+using PushStructure = JuryApp.Core.Models.PushStructure;
 using Xunit;
 using static JuryApp.Tests.AppDriver;
 
@@ -78,6 +79,24 @@ namespace JuryApp.Tests
             var texts = Shown().Texts;
             Assert.Equal(new[] { "Where does the fence stand?", "On my side of the line.", "On the line itself." },
                 texts.Where(t => t.StartsWith("Where") || t.StartsWith("On ")).ToArray());
+        }
+
+        [Fact]
+        public void JurorOpenedFromAPushCanAsk()
+        {
+            var juror = NewAccount("Jill");
+            var caseId = FileCase(NewAccount("Pete"), NewAccount("Dora"), new[] { juror });
+            var invitation = (int)Post("user/invitations", new { status = 0, type = "recieved" }, juror.Token)["Data"][0]["id"];
+            Post("userinvitation/updateinvitaionstatus", new { invitation_id = invitation, status = 1 }, juror.Token);
+            Restart();
+            SignIn(juror.Email, juror.Password);
+
+            // MainActivity.HandlePushData for a tapped "another juror asked" push: the page gets the case by its id only.
+            var push = new PushStructure { IsFromBg = true, NotificationType = 5, Message = "asked", CaseId = caseId };
+            (((MasterDetailPage)((NavigationPage)Application.Current.MainPage).CurrentPage).Detail as BaseView).HandlingPushMessages(push.NotificationType, push);
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is Clarification && !((ClarificationViewModel)AppHost.CurrentPage().BindingContext).IsBusy));
+            Send("Who built the fence?", "Your question has been sent.");
+            Assert.Contains("Who built the fence?", Shown().Texts);
         }
     }
 }

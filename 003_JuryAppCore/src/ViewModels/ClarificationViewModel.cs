@@ -139,6 +139,8 @@ namespace JuryApp.Core.ViewModels
 
             // Jurors can no longer ask questions once the case is past.
             ShowJurorClarificationEntry = Case.IsCurrentUserJuror && !Case.IsPast;
+            // Raised here because the flag is set again after a fetch of a case opened by id.
+            OnPropertyChanged(nameof(ShowJurorClarificationEntry));
         }
 
         #endregion
@@ -232,6 +234,11 @@ namespace JuryApp.Core.ViewModels
                 if (response.IsSuccess)
                 {
                     // The new question is added at the top, so the list shows the newest first.
+                    // It gets the same copy of the case and role flags as the fetched items.
+                    response.Data[0].IsPast = Case.IsPast;
+                    response.Data[0].IsCurrentUserJuror = Case.IsCurrentUserJuror;
+                    response.Data[0].IsCurrentUserPlaintiff = Case.IsCurrentUserPlaintiff;
+                    response.Data[0].IsCurrentUserDefendant = Case.IsCurrentUserDefendant;
                     ClarificationListToShow.Insert(0, response.Data[0]);
                     JurorEntry = null;
                     await Page.ShowAlert(AppResources.AppTitle, response.Message);
@@ -265,6 +272,12 @@ namespace JuryApp.Core.ViewModels
                         // so that instance carries no leftover text.
                         ClarificationListToShow[itemIndex].DefendantEntry = null;
                         ClarificationListToShow[itemIndex].PlaintiffEntry = null;
+                        // The replacement gets the same copy of the case and role flags as the
+                        // fetched items.
+                        response.Data[0].IsPast = Case.IsPast;
+                        response.Data[0].IsCurrentUserJuror = Case.IsCurrentUserJuror;
+                        response.Data[0].IsCurrentUserPlaintiff = Case.IsCurrentUserPlaintiff;
+                        response.Data[0].IsCurrentUserDefendant = Case.IsCurrentUserDefendant;
                         ClarificationListToShow[itemIndex] = response.Data[0];
                     }
                     await Page.ShowAlert(AppResources.AppTitle, response.Message);
