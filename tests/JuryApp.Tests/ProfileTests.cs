@@ -71,6 +71,18 @@ namespace JuryApp.Tests
         }
 
         [Fact]
+        public void StreetWithoutCityStateOrZipShowsWhole()
+        {
+            var user = NewAccount("Sam", "Lee");
+            Post("user/updateuser", new { first_name = "Sam", last_name = "Lee", username = "sam" + user.Id, address = "1 Main St", is_juror_private = 1, is_juror_public = 1 }, user.Token);
+            Restart();
+            SignIn(user.Email, user.Password);
+            Tap(Visible(Drawer.Flyout).First(e => e is Label l && l.Text == "Sam Lee"));
+            Assert.True(WaitUntil(() => AppHost.CurrentPage() is Profile));
+            Assert.True(WaitUntil(() => FindText("1 Main St") != null), string.Join("|", All<Label>().Select(l => l.Text)));
+        }
+
+        [Fact]
         public void MenuIconOpensDrawerAndLeavingEditDropsUnsavedChanges()
         {
             SignInAndOpen<Profile>("My Profile");

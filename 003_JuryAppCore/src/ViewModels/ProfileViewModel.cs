@@ -142,10 +142,10 @@ namespace JuryApp.Core.ViewModels
 					return fullAddress;
 				}
 
-				// Every part that sets visible ends in either a newline or ", ", so cutting two
-				// characters drops the trailing separator. Address "1 Main St" with City "Austin"
+				// Every part that sets visible ends in either a newline or ", ", so cutting one or
+				// two characters drops the trailing separator. Address "1 Main St" with City "Austin"
 				// gives "1 Main St\nAustin, " and then "1 Main St\nAustin".
-				return fullAddress.Substring(0, fullAddress.Length - 2);
+				return fullAddress.Substring(0, fullAddress.Length - (fullAddress.EndsWith("\n") ? 1 : 2));
 			}
 		}
 
