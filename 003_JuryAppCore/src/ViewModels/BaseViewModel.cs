@@ -264,12 +264,12 @@ namespace JuryApp.Core.ViewModels
 		/// </summary>
 		protected void HideRefresh()
 		{
-			// Clears the pull-to-refresh flag about 400 ms later on a pool thread. IsRefresh
-			// changes are therefore raised off the UI thread.
+			// Clears the pull-to-refresh flag about 400 ms later, on the UI thread that the
+			// bound list's refreshing state needs.
 			Task.Run(async () =>
 			{
 				await Task.Delay(400);
-				IsRefresh = false;
+				Device.BeginInvokeOnMainThread(() => IsRefresh = false);
 			});
 		}
 
