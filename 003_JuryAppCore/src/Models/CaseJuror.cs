@@ -30,12 +30,12 @@ namespace JuryApp.Core.Models
         /// Gets or sets the juror mobile.
         /// </summary>
         /// <value>The juror mobile.</value>
-        public int JurorMobile { get; set; }
+        public string JurorMobile { get; set; }
         /// <summary>
         /// Gets or sets the name of the juror.
         /// </summary>
         /// <value>The name of the juror.</value>
-        public int JurorName { get; set; }
+        public string JurorName { get; set; }
         /// <summary>
         /// Gets or sets the status.
         /// </summary>
