@@ -213,9 +213,10 @@ namespace JuryApp.Core.ViewModels
             }
             catch (Exception ex)
             {
-                // Any failure is only logged. The user gets no alert, and the finally block still
-                // runs.
+                // Any failure is logged and shown as an unexpected error, and the finally block
+                // still runs.
                 Logger.Error("Ooops! Something went wrong while Processing ForgotPasswordCommandExecuted. Exception: {0}", ex.ToString());
+                await Page.ShowAlert(AppResources.AppTitle, AppResources.UnExpectedError);
             }
             finally
             {

@@ -90,6 +90,7 @@ namespace JuryApp.Core.ViewModels
             catch (Exception ex)
             {
                 Logger.Error("Ooops! Something went wrong while Processing ExecuteLoginCommand. Exception: {0}", ex.ToString());
+                await Page.ShowAlert(AppResources.AppTitle, AppResources.UnExpectedError);
             }
             finally
             {

@@ -585,9 +585,10 @@ namespace JuryApp.Core.ViewModels
             }
             catch (Exception ex)
             {
-                // Any exception, including from the service or alerts, is only logged; the user
-                // sees no message, and finally still clears the busy flags.
+                // Any exception, including from the service or alerts, is logged and shown as an
+                // unexpected error, and finally still clears the busy flags.
                 Logger.Error("Ooops! Something went wrong while Processing ExecuteRegisterCommand. Exception: {0}", ex.ToString());
+                await Page.ShowAlert(AppResources.AppTitle, AppResources.UnExpectedError);
             }
             finally
             {
