@@ -86,6 +86,7 @@ namespace JuryApp
                 System.Console.WriteLine("Exception-----------***************" + 
                     e?.ToString());
                 Logger.Error("Ooops! Something went wrong while Processing App. Exception: {0}", e.ToString());
+                MainPage = new NavigationPage(new Login());
             }
         }
         protected override void OnSleep()

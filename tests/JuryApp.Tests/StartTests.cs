@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using JuryApp.Core.Helpers;
+using JuryApp.Core.Interfaces;
+using JuryApp.Core.Services;
 using JuryApp.Host;
 using JuryApp.Views;
 using Xamarin.Forms;
@@ -37,6 +39,21 @@ namespace JuryApp.Tests
             var drawer = Assert.IsType<MenuDrawerMasterDetailPage>(root);
             Assert.IsType<MyCases>(AppHost.CurrentPage());
             Assert.Contains(Visible(drawer.Flyout), e => e is Label l && l.Text == "My Cases");
+        }
+
+        [Fact]
+        public void StoredSignInWhoseUserCannotBeLoadedShowsLogin()
+        {
+            var user = NewAccount("Lost");
+            Restart();
+            SignIn(user.Email, user.Password);
+            DependencyService.Get<ISQLite>().GetConnection().DropTableAsync<Core.Models.User>().Wait();   // the stored user's table is gone
+            try
+            {
+                Restart(keepSignIn: true);
+                Assert.IsType<Login>(AppHost.CurrentPage());
+            }
+            finally { SQLiteDataStore.GetInstance().InitializeAsync().Wait(); }
         }
 
         [Fact]
