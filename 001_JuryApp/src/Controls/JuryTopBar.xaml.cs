@@ -24,10 +24,9 @@ namespace JuryApp.Controls
       public static readonly BindableProperty LoginButtonCommandProperty = BindableProperty.Create("LoginButtonCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
       public static readonly BindableProperty BackButtonCommandProperty = BindableProperty.Create("BackButtonCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
       /// <summary>
-      /// The property is registered as "SearchButtonClickedCommand", so XAML and bindings must use
-      /// that name, not the field name.
+      /// The property is registered as "SearchButtonClickedCommand", the name XAML and bindings use.
       /// </summary>
-      public static readonly BindableProperty SearchButtonCommandProperty = BindableProperty.Create("SearchButtonClickedCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
+      public static readonly BindableProperty SearchButtonClickedCommandProperty = BindableProperty.Create("SearchButtonClickedCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
       public static readonly BindableProperty OnSearchCommandProperty = BindableProperty.Create("OnSearchCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
       public static readonly BindableProperty OnSearchTextChangedCommandProperty = BindableProperty.Create ("OnSearchTextChangedCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
       public static readonly BindableProperty FilterButtonCommandProperty = BindableProperty.Create("FilterButtonCommand", typeof(ICommand), typeof(JuryTopBar), default(ICommand), BindingMode.TwoWay);
@@ -92,8 +91,8 @@ namespace JuryApp.Controls
 
       public ICommand SearchButtonClickedCommand
       {
-         get => (ICommand)GetValue(SearchButtonCommandProperty);
-         set => SetValue(SearchButtonCommandProperty, value);
+         get => (ICommand)GetValue(SearchButtonClickedCommandProperty);
+         set => SetValue(SearchButtonClickedCommandProperty, value);
       }
 
       public ICommand OnSearchCommand
