@@ -57,8 +57,9 @@ namespace JuryApp.Controls
                     var totalVotes = jurors.Count;
                     if (totalVotes == 0)
                     {
-                        // No votes leaves visibility and column widths as they were; columns start
-                        // at width 0, so a fresh bar draws no strip.
+                        // No votes hides the bar, so a bar reused for another case shows none of its
+                        // earlier percentages.
+                        control.IsVisible = false;
                         return;
                     }
 
