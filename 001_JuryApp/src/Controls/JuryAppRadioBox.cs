@@ -37,7 +37,11 @@ namespace JuryApp.Controls
         public static readonly BindableProperty TextStyleProperty =
           BindableProperty.Create(nameof(TextStyle), typeof(Style), typeof(JuryAppRadioBox), propertyChanged: TextStylePropertyChanged);
 
-        public Style TextStyle { get; set; }
+        public Style TextStyle
+        {
+            get { return (Style)GetValue(TextStyleProperty); }
+            set { SetValue(TextStyleProperty, value); }
+        }
 
         /// <summary>
         /// The setter always raises CheckedChanged, even when the value is unchanged. The icon
