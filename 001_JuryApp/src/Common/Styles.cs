@@ -126,7 +126,7 @@ namespace JuryApp.Common
                     new Setter
                     {
                          Property = Label.VerticalTextAlignmentProperty,
-                        Value = LayoutOptions.Center
+                        Value = TextAlignment.Center
                     },
                     new Setter
                     {
@@ -136,7 +136,7 @@ namespace JuryApp.Common
                     new Setter
                     {
                          Property = Label.HorizontalTextAlignmentProperty,
-                        Value = LayoutOptions.Center
+                        Value = TextAlignment.Center
                     },
                     new Setter
                     {
@@ -1280,7 +1280,7 @@ namespace JuryApp.Common
                      new Setter
                     {
                          Property = Label.VerticalTextAlignmentProperty,
-                        Value = LayoutOptions.Center
+                        Value = TextAlignment.Center
                     },
                      new Setter
                     {
@@ -1290,7 +1290,7 @@ namespace JuryApp.Common
                      new Setter
                     {
                          Property = Label.HorizontalTextAlignmentProperty,
-                        Value = LayoutOptions.Center
+                        Value = TextAlignment.Center
                     },
                      new Setter
                     {
