@@ -10,7 +10,7 @@ namespace JuryApp.Controls
         public static readonly BindableProperty SearchBarLineColorProperty = BindableProperty.Create(
             propertyName: nameof(SearchBarLineColor),
             returnType: typeof(Color),
-            declaringType: typeof(JuryTopBar),
+            declaringType: typeof(JurySearchBar),
             defaultValue: default(Color),
             propertyChanged: null,
             defaultBindingMode: BindingMode.OneWay);
