@@ -53,8 +53,8 @@ namespace JuryApp.Views
             };
 
             var plaintiffEditor = CreateResponseEditor("PlaintiffEntry");
-            // Only the plaintiff editor overrides the placeholder color; the defendant editor
-            // keeps whatever its style gives.
+            // The editor's own placeholder color is not the one its style sets, so it is set here,
+            // as it is for the defendant editor below.
             plaintiffEditor.PlaceholderColor = (Color)FindResource("PlaceHolderTextColor");
 
             var plaintiffResponseLayout = new Grid
@@ -87,6 +87,7 @@ namespace JuryApp.Views
             defendantHeader.VerticalOptions = LayoutOptions.StartAndExpand;
 
             var defendantEditor = CreateResponseEditor("DefendantEntry");
+            defendantEditor.PlaceholderColor = (Color)FindResource("PlaceHolderTextColor");
 
             var defendantResponseLayout = new Grid
             {

@@ -260,6 +260,7 @@ namespace JuryApp.Views
             defendantEditor.AutoSize = EditorAutoSizeOption.TextChanges;
             defendantEditor.Keyboard = Keyboard.Text;
             defendantEditor.SetValue(JuryAppEditor.PlaceholderProperty, AppResources.TypeComments);
+            defendantEditor.SetValue(JuryAppEditor.PlaceholderColorProperty, (Color)FindStaticResource("PlaceHolderTextColor"));
             defendantEditor.Style = (Style)FindStaticResource("RegularEditorStyle");
             defendantEditor.SetBinding(Editor.TextProperty, new Binding("DefendantEntry"));
             EditorMaxLengthValidator defendantValidator = new EditorMaxLengthValidator();
