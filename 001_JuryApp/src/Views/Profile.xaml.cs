@@ -201,8 +201,8 @@ namespace JuryApp.Views
                 // The whole picked or captured photo is copied into memory so CropView gets a
                 // standalone byte array rather than a stream tied to the media file.
                 var ms = new MemoryStream();
-                var stream = _mediaFile.GetStream();
-                stream.CopyTo(ms);
+                using (var stream = _mediaFile.GetStream())
+                    stream.CopyTo(ms);
                 var photoByteArray = ms.ToArray();
                 // The 100 and 100 are passed to CropView together with the callbacks that run when
                 // cropping finishes or is cancelled.

@@ -232,7 +232,8 @@ namespace JuryApp.Views
                 // stream.
                 MemoryStream ms = new MemoryStream();
 
-                _mediaFile.GetStream().CopyTo(ms);
+                using (var stream = _mediaFile.GetStream())
+                    stream.CopyTo(ms);
 
                 byte[] byteAry = ms.ToArray();
                 // The crop target is 100 by 100; the cropped bytes come back through
