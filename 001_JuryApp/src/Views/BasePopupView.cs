@@ -91,8 +91,8 @@ namespace JuryApp.Views
         }
 
         /// <summary>
-        /// Stops at the first pop that throws and drops the error. The result is always true, even
-        /// when fewer than count pages were removed.
+        /// Stops at the first pop that throws and drops the error. The result is false when fewer
+        /// than count pages were removed.
         /// </summary>
         public async Task<bool> PopPages(int count)
         {
@@ -105,7 +105,7 @@ namespace JuryApp.Views
             }
             catch (Exception)
             {
-                //ignored
+                return false;
             }
             return true;
         }

@@ -103,7 +103,10 @@ namespace JuryApp.Views
         public void RemovePage(string title)
         {
             var toRemove = Navigation.NavigationStack.FirstOrDefault(x => x.Title == title);
-            Navigation.RemovePage(toRemove);
+            if (toRemove != null)
+            {
+                Navigation.RemovePage(toRemove);
+            }
         }
 
         public void RemovePageUpToHome()
@@ -223,6 +226,7 @@ namespace JuryApp.Views
             }
             catch (Exception)
             {
+                return false;
             }
             return true;
         }
