@@ -117,6 +117,42 @@ namespace JuryApp.Tests
             new HttpClient().Send(request).EnsureSuccessStatusCode();
         }
 
+        // The server answers path with an empty body (no reply) from now on, and no other path so.
+        static void NoReply(string path)
+        {
+            lock (AppHost.Alerts) AppHost.Alerts.Clear();
+            EmptyReplies.Clear();
+            EmptyReplies[path] = true;
+        }
+
+        static bool PopupIdle<T>() => WaitUntil(() => AppHost.CurrentPage() is T && !((BaseViewModel)AppHost.CurrentPage().BindingContext).IsBusy);
+
+        [Fact]
+        public void PickersSayWhenTheListOrSearchGetsNoReplyAndStillSearchAfterwards()
+        {
+            var (plaintiff, defendant, juror) = (NewAccount("Pia"), NewAccount("Dov"), NewAccount("Jun"));
+            OpenAddCase(plaintiff);
+            NoReply("defendants/list");
+            Tap("Select");
+            Assert.True(Alerted("Something went wrong.") && PopupIdle<DefendantSelectionPopup>());
+            NoReply("defendants/search");
+            Run(((DefendantSelectionPopUpViewModel)AppHost.CurrentPage().BindingContext).PerformDefendantSearchCommand, defendant.Email);
+            Assert.True(Alerted("Something went wrong.") && PopupIdle<DefendantSelectionPopup>());
+            EmptyReplies.Clear();
+            PickDefendant(defendant);
+
+            Tap("+");
+            NoReply("jurors/list");
+            Tap("Pick jurors");
+            Assert.True(Alerted("Something went wrong.") && PopupIdle<PickJurorPopup>());
+            NoReply("jurors/search");
+            Run(((PickJurorPopUpViewModel)AppHost.CurrentPage().BindingContext).PerformJuroroSearchCommand, juror.Email);
+            Assert.True(Alerted("Something went wrong.") && PopupIdle<PickJurorPopup>());
+            EmptyReplies.Clear();
+            PickJurors(juror);
+            Assert.Equal(juror.Id, Assert.Single(Vm.JurorListToShow).JurorId);
+        }
+
         [Fact]
         public void AddCaseShowsEachMissingFieldThenServerHoldsCaseInvitationsAndDocument()
         {

@@ -110,10 +110,10 @@ namespace JuryApp.Core.ViewModels
         public void UpdateSelectedDefendantId(int? defendantID)
         {
             this._selectedDefendentId = defendantID;
-            // A null id only clears the flag in the list. _selectedDefendant itself is kept, so
-            // Save can still return the old choice.
+            // A null id clears the flag in the list and the kept choice, so Save asks for one.
             if (!defendantID.HasValue)
             {
+                _selectedDefendant = null;
                 Defendant currentlySelectedDefendant = this.DefendantListToShow.FirstOrDefault(d => d.IsSelected);
                 if(currentlySelectedDefendant!=null)
                 {
@@ -160,8 +160,8 @@ namespace JuryApp.Core.ViewModels
                 this.triggerSearch = false;
 
                 // Debounce: wait 1000 ms and search only if the text has not changed since. For
-                // example, typing "sm" then "smi" within a second runs one search, for "smi". This
-                // work runs off the UI thread.
+                // example, typing "sm" then "smi" within a second runs one search, for "smi". The
+                // wait runs off the UI thread; the search itself runs on it.
                 Task.Run(async () =>
                 {
                     var searchText = this._search;
@@ -169,7 +169,7 @@ namespace JuryApp.Core.ViewModels
 
                     if (this._search == searchText)
                     {
-                        await PerformDefendantSearchExecuted(this._search);
+                        Device.BeginInvokeOnMainThread(async () => await PerformDefendantSearchExecuted(this._search));
                     }
                 });
             }
@@ -219,9 +219,8 @@ namespace JuryApp.Core.ViewModels
                 else
                 {
                     DefendantListToShow.Clear();
-                    // Reached when the call fails. If response itself is null, response.Message
-                    // throws here.
-                    await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    // Reached when the call fails or brings no response at all.
+                    await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 }
 
                 // Search results are not paged, so load-more is turned off until the list is
@@ -321,7 +320,7 @@ namespace JuryApp.Core.ViewModels
             }
             else
             {
-                await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
             }
 
             OnApiCallCompleted();

@@ -51,7 +51,7 @@ namespace JuryApp.Core.ViewModels
                 _search = value;
                 triggerSearch = false;
                 // Debounce: wait one second and search only if the text has not changed since, so
-                // each keystroke does not hit the service.
+                // each keystroke does not hit the service. The search itself runs on the UI thread.
                 Task.Run(async () =>
                 {
                     // Captures the text at scheduling time so a later keystroke makes this run
@@ -59,7 +59,7 @@ namespace JuryApp.Core.ViewModels
                     var searchText = _search;
                     await Task.Delay(1000);
                     if (_search == searchText)
-                        await PerformJurorSearchExecuted(_search);
+                        Device.BeginInvokeOnMainThread(async () => await PerformJurorSearchExecuted(_search));
                 });
             }
         }
@@ -215,7 +215,7 @@ namespace JuryApp.Core.ViewModels
             }
             else
             {
-                await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
             }
             OnApiCallCompleted();
         }
@@ -282,7 +282,7 @@ namespace JuryApp.Core.ViewModels
                 else
                 {
                     JurorListToShow.Clear();
-                    Device.BeginInvokeOnMainThread(() => Page.ShowAlert(AppResources.AppTitle, response.Message));
+                    Device.BeginInvokeOnMainThread(() => Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong));
                 }
                 // Search results are not paged, so load-more is turned off until the next full
                 // fetch.
@@ -398,7 +398,7 @@ namespace JuryApp.Core.ViewModels
                 }
                 else
                 {
-                    await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 }
 
             }
