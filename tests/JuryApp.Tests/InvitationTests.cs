@@ -146,6 +146,64 @@ namespace JuryApp.Tests
             Assert.Equal(0, (int)Post("user/notifications", new { paged = 1 }, me.Token)["Total"]);
         }
 
+        static bool SaidSomethingWentWrong() => WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("\"Something went wrong.\"")) && Idle());
+
+        static void NoReply(string path)
+        {
+            lock (AppHost.Alerts) AppHost.Alerts.Clear();
+            EmptyReplies.Clear();
+            if (path != null) EmptyReplies[path] = true;
+        }
+
+        static void PullToRefresh() => ((IListViewController)All<ListView>().First()).SendRefreshing();
+
+        [Fact]
+        public void InvitationsSayWhenTheListOrAnAnswerGetsNoReplyAndWorkAfterwards()
+        {
+            var me = NewAccount("Nora");
+            var id = FileCase(NewAccount("Pat"), NewAccount("Dan"), new[] { me });
+            Restart();
+            SignIn(me.Email, me.Password);
+            NoReply("user/invitations");
+            Open("Invitations", typeof(Invitations));
+            Assert.True(SaidSomethingWentWrong());
+            NoReply(null);
+            PullToRefresh();
+            Assert.True(WaitUntil(() => Row(id) != null && Idle()));
+
+            NoReply("userinvitation/updateinvitaionstatus");
+            Tap(FindText("Accept", Row(id)));
+            Assert.True(SaidSomethingWentWrong());
+            Assert.Equal(0, ServerStatus(me, id));
+            NoReply(null);
+            Tap(FindText("Accept", Row(id)));
+            Assert.True(WaitUntil(() => ServerStatus(me, id) == 1 && Idle()));
+        }
+
+        [Fact]
+        public void NotificationsSayWhenTheListOrClearAllGetsNoReplyAndWorkAfterwards()
+        {
+            var me = NewAccount("Nell");
+            FileCase(NewAccount("Ann"), me);
+            Restart();
+            SignIn(me.Email, me.Password);
+            NoReply("user/notifications");
+            Open("Notifications", typeof(Notifications));
+            Assert.True(SaidSomethingWentWrong());
+            NoReply(null);
+            PullToRefresh();
+            Assert.True(WaitUntil(() => All<ViewCell>().Count == 1 && Idle()));
+
+            NoReply("user/notifications/clear");
+            TapIcon("icn_clear");
+            Assert.True(SaidSomethingWentWrong());
+            Assert.Single(All<ViewCell>());
+            NoReply(null);
+            TapIcon("icn_clear");
+            Assert.True(WaitUntil(() => FindText("No notifications received.") != null && Idle()));
+            Assert.Empty(All<ViewCell>());
+        }
+
         [Fact]
         public void MenuBadgesComeFromTheServerAndOpeningTheScreensClearsThem()
         {

@@ -178,10 +178,10 @@ namespace JuryApp.Core.ViewModels
             }
             else
             {
-                await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 OnApiCallCompleted();
                 // The retry repeats the same kind of load, full or load-more, that failed.
-                DisplayError(response.Message, async () => await FetchInvitationList(isLoadMore));
+                DisplayError(response?.Message ?? AppResources.SomethingWentWrong, async () => await FetchInvitationList(isLoadMore));
             }
         }
 
@@ -268,7 +268,7 @@ namespace JuryApp.Core.ViewModels
                 else
                 {
                     OnApiCallCompleted();
-                    await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 }
             }
 

@@ -107,10 +107,13 @@ namespace JuryApp.Core.ViewModels
             }
             else
             {
-                await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 OnApiCallCompleted();
-                DisplayError(response.Message, async () => await GetNotificationList(isLoadMore));
+                DisplayError(response?.Message ?? AppResources.SomethingWentWrong, async () => await GetNotificationList(isLoadMore));
             }
+
+            // Clear-all is offered only while the list holds something.
+            NotificationClearCommand.ChangeCanExecute();
         }
 
         async Task RefreshNotificationList()
@@ -160,8 +163,9 @@ namespace JuryApp.Core.ViewModels
             else
             {
                 OnApiCallCompleted();
-                await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
             }
+            NotificationClearCommand.ChangeCanExecute();
         }
 
         bool CanDeleteNotifications()
