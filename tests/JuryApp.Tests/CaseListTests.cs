@@ -267,6 +267,25 @@ namespace JuryApp.Tests
         }
 
         [Fact]
+        public void SwipeDeleteWithNoReplySaysSoAndTheNextTryDeletes()
+        {
+            var me = NewAccount("Carol");
+            FileCase(me, NewAccount("Ann"));
+            Restart();
+            SignIn(me.Email, me.Password);
+            Assert.True(WaitUntil(() => Shows<MyCases>() && Cases().Count == 1));
+            SwipeItem Delete() => (SwipeItem)((SwipeView)Card(Cases()[0])).RightItems[0];
+
+            EmptyReplies["case/delete"] = true;   // the server's reply is empty
+            ((ISwipeItem)Delete()).OnInvoked();
+            Assert.True(WaitUntil(() => AppHost.Alerts.Last().Contains("\"Something went wrong.\"") && Shows<MyCases>()));
+            Assert.Single(Cases());
+            EmptyReplies.Clear();
+            ((ISwipeItem)Delete()).OnInvoked();
+            Assert.True(WaitUntil(() => Cases().Count == 0 && Shows<MyCases>()));
+        }
+
+        [Fact]
         public void CaseDetailsFromTheListShowTheWholeCase()
         {
             var (a, b, me, other) = (NewAccount("Ann"), NewAccount("Ben"), NewAccount("Carol"), NewAccount("Dave"));

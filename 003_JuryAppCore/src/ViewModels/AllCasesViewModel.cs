@@ -186,12 +186,12 @@ namespace JuryApp.Core.ViewModels
             else
             {
                 Device.BeginInvokeOnMainThread(()=>
-                    Page.ShowAlert(AppResources.AppTitle, response.Message));
+                    Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong));
 
                 OnApiCallCompleted();
                 // Retrying repeats the same kind of fetch. A failed load-more asks again for the
                 // same next page.
-                DisplayError(response.Message, async () => { await FetchCaseList(isLoadMore); });
+                DisplayError(response?.Message ?? AppResources.SomethingWentWrong, async () => { await FetchCaseList(isLoadMore); });
             }
         }
 

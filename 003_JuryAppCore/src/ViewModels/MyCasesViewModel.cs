@@ -234,18 +234,17 @@ namespace JuryApp.Core.ViewModels
             {
                 Device.BeginInvokeOnMainThread(()=>
                 {
-                    // When the response itself is null, reading response.Message here and in
-                    // DisplayError throws.
-                    Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    // A null response (no reply at all) shows the generic error.
+                    Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 });
 
                 OnApiCallCompleted();
-                DisplayError(response.Message, async () => { await FetchCaseList(isLoadMore); });
+                DisplayError(response?.Message ?? AppResources.SomethingWentWrong, async () => { await FetchCaseList(isLoadMore); });
             }
 
-            // This runs before the queued main-thread block has updated _canLoadMoreCaseList, so
-            // it can read the value from the previous fetch.
-            LoadMoreItemThreshold = _canLoadMoreCaseList ? 1 : 0;
+            // Queued after the main-thread block above, so it reads the _canLoadMoreCaseList that
+            // this fetch has set.
+            Device.BeginInvokeOnMainThread(() => LoadMoreItemThreshold = _canLoadMoreCaseList ? 1 : 0);
         }
 
         /// <summary>
@@ -418,7 +417,7 @@ namespace JuryApp.Core.ViewModels
                 }
                 else
                 {
-                    await Page.ShowAlert(AppResources.AppTitle, response.Message);
+                    await Page.ShowAlert(AppResources.AppTitle, response?.Message ?? AppResources.SomethingWentWrong);
                 }
 
                 OnApiCallCompleted();
