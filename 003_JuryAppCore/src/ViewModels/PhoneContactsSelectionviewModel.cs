@@ -9,6 +9,7 @@ using JuryApp.Core.Models;
 using Plugin.ContactService;
 using Plugin.ContactService.Shared;
 using JuryApp.Core.Helpers;
+using JuryApp.Core.ResourceFiles;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 
@@ -73,7 +74,18 @@ namespace JuryApp.Core.ViewModels
             PhoneContactList = new ObservableCollection<PhoneContact>();
             _phoneContactOriginalList = new ObservableCollection<PhoneContact>();
 
-            var contactList = await CrossContactService.Current.GetContactListAsync();
+            IList<Contact> contactList = null;
+            try
+            {
+                contactList = await CrossContactService.Current.GetContactListAsync();
+            }
+            catch (Exception ex)
+            {
+                // The load is not awaited by the constructor, so a failure (such as a denied
+                // permission) is shown here and the screen goes on with an empty list.
+                Logger.Error(ex);
+                DisplayUserMessage(AppResources.SomethingWentWrong);
+            }
 
             // Blank numbers are dropped, and entries whose numbers match once the mask is cleared
             // collapse into one row. That row takes the first entry's name and starts selected if
@@ -103,9 +115,9 @@ namespace JuryApp.Core.ViewModels
         {
             var lowerSearchText = (searchText ?? string.Empty).ToLower();
             // The search always filters the full original list, case-insensitively, so an empty
-            // text shows every contact again. The filtered collection holds the same objects, so
-            // selection flags stay in step.
-            var editList = _phoneContactOriginalList.Where(X => X.PhoneContactName.ToLower().Contains(lowerSearchText));
+            // text shows every contact again (a contact with no name too). The filtered collection
+            // holds the same objects, so selection flags stay in step.
+            var editList = _phoneContactOriginalList.Where(X => (X.PhoneContactName ?? string.Empty).ToLower().Contains(lowerSearchText));
             PhoneContactList = new ObservableCollection<PhoneContact>(editList);
         }
 
