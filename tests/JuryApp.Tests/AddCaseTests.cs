@@ -117,14 +117,6 @@ namespace JuryApp.Tests
             new HttpClient().Send(request).EnsureSuccessStatusCode();
         }
 
-        // The server answers path with an empty body (no reply) from now on, and no other path so.
-        static void NoReply(string path)
-        {
-            lock (AppHost.Alerts) AppHost.Alerts.Clear();
-            EmptyReplies.Clear();
-            EmptyReplies[path] = true;
-        }
-
         static bool PopupIdle<T>() => WaitUntil(() => AppHost.CurrentPage() is T && !((BaseViewModel)AppHost.CurrentPage().BindingContext).IsBusy);
 
         [Fact]

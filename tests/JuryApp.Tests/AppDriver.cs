@@ -44,6 +44,14 @@ namespace JuryApp.Tests
         /// <summary>Paths (as the app names them, "case/list") that the server answers with an empty body, which the app reads as no reply; emptied by Restart.</summary>
         public static readonly ConcurrentDictionary<string, bool> EmptyReplies = new ConcurrentDictionary<string, bool>();
 
+        /// <summary>From now on the server answers path (none when null) with an empty body; the alerts seen so far are dropped.</summary>
+        public static void NoReply(string path)
+        {
+            lock (AppHost.Alerts) AppHost.Alerts.Clear();
+            EmptyReplies.Clear();
+            if (path != null) EmptyReplies[path] = true;
+        }
+
         /// <summary>The run's data folder (settings file, Documents, Library).</summary>
         public static readonly string DataDir = MakeDataDir();
 

@@ -148,13 +148,6 @@ namespace JuryApp.Tests
 
         static bool SaidSomethingWentWrong() => WaitUntil(() => AppHost.Alerts.Any(a => a.Contains("\"Something went wrong.\"")) && Idle());
 
-        static void NoReply(string path)
-        {
-            lock (AppHost.Alerts) AppHost.Alerts.Clear();
-            EmptyReplies.Clear();
-            if (path != null) EmptyReplies[path] = true;
-        }
-
         static void PullToRefresh() => ((IListViewController)All<ListView>().First()).SendRefreshing();
 
         [Fact]
