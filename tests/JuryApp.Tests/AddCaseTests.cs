@@ -79,7 +79,7 @@ namespace JuryApp.Tests
         static void ChooseJurors(params Account[] jurors)
         {
             if (!(AppHost.CurrentPage() is PickJurorPopup)) Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Assert.True(PopupIdle<PickJurorPopup>());
             var popup = (PickJurorPopUpViewModel)AppHost.CurrentPage().BindingContext;
             foreach (var juror in jurors)
             {
@@ -204,7 +204,7 @@ namespace JuryApp.Tests
             PickDate(2);
             Tap("+");
             Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Assert.True(PopupIdle<PickJurorPopup>());
             var pick = (PickJurorPopUpViewModel)AppHost.CurrentPage().BindingContext;
             Tap("Automatically");
             Assert.True(WaitUntil(() => pick.SelectedJurorList.Count == 1));
@@ -363,7 +363,7 @@ namespace JuryApp.Tests
                 Tap("+");
                 Tap("+");
                 Tap("Pick jurors");
-                Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+                Assert.True(PopupIdle<PickJurorPopup>());
                 Tap("Phone contacts");
                 Assert.True(WaitUntil(() => FindText("Aunt May") != null));
                 Tap("Uncle Bob");
@@ -371,7 +371,7 @@ namespace JuryApp.Tests
                 Tap("Save");
             }
             finally { Environment.SetEnvironmentVariable("JURYAPP_CONTACTS_FILE", null); }
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Assert.True(PopupIdle<PickJurorPopup>());
             Tap("Save");
             Assert.True(WaitUntil(() => AppHost.CurrentPage() is AddCase && Vm.JurorListToShow.Count == 2));
 
@@ -391,7 +391,7 @@ namespace JuryApp.Tests
             Assert.Equal(6, Vm.Case.NumOfJurors);
             for (var i = 0; i < 5; i++) Tap("-");
             Tap("Pick jurors");
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Assert.True(PopupIdle<PickJurorPopup>());
             Tap("Cancel");
             Tap("+");
             Tap("+");
@@ -409,7 +409,7 @@ namespace JuryApp.Tests
                 Tap("Save");
             }
             finally { Environment.SetEnvironmentVariable("JURYAPP_CONTACTS_FILE", null); }
-            Assert.True(WaitUntil(() => AppHost.CurrentPage() is PickJurorPopup p && !((PickJurorPopUpViewModel)p.BindingContext).IsBusy));
+            Assert.True(PopupIdle<PickJurorPopup>());
             Tap("Save");
             Assert.True(WaitUntil(() => AppHost.CurrentPage() is AddCase));
             Assert.Equal(3, Vm.JurorListToShow.Count);
