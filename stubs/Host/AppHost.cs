@@ -1,4 +1,4 @@
-// Stands in for the Android head (002_JuryApp): MainActivity's start (platform services registered, then
+// Stands in for the Android head (JuryApp.Droid): MainActivity's start (platform services registered, then
 // LoadApplication(new App())), and a reader of the page the app shows, used by Program and by the tests.
 using System;
 using System.Collections.Generic;

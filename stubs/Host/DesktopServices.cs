@@ -1,4 +1,4 @@
-// Stands in for the Android head's (002_JuryApp) platform services that need Android or Firebase:
+// Stands in for the Android head's (JuryApp.Droid) platform services that need Android or Firebase:
 // Locale_Android, DeviceHelper, NotificationHelper and EventTrackerDroid, as small desktop twins.
 using System;
 using System.Collections.Generic;

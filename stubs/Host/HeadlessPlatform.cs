@@ -1,4 +1,4 @@
-// Stands in for the Android head (002_JuryApp): a headless Xamarin.Forms platform, the part that
+// Stands in for the Android head (JuryApp.Droid): a headless Xamarin.Forms platform, the part that
 // Forms.Init and the page renderers do on Android (platform services, alerts, appearing events).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stands in for the Android head (002_JuryApp): the console start that does MainActivity's part,
+// Stands in for the Android head (JuryApp.Droid): the console start that does MainActivity's part,
 // then prints the page the app shows (alerts are printed as they are answered).
 using System;
 
