@@ -70,7 +70,7 @@ namespace JuryApp.Droid
 
             // API 28 is where display cutouts were introduced; ShortEdges lets content draw into
             // the cutout area.
-            if ((int)Build.VERSION.SdkInt >= 28)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
             {
                 Window.Attributes.LayoutInDisplayCutoutMode = LayoutInDisplayCutoutMode.ShortEdges;
             }
@@ -221,7 +221,7 @@ namespace JuryApp.Droid
 
         void CreateNotificationChannel()
         {
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 // Notification channels are new in API 26 (and not a part of the
                 // support library). There is no need to create a notification

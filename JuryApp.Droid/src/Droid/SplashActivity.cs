@@ -173,7 +173,7 @@ namespace JuryApp.Droid
 
             // Notification channels exist only from API 26. Older versions use the builder without
             // a channel id.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var notificationChannel = notificationManager.GetNotificationChannel(channelId);
 

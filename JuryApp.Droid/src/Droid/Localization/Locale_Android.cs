@@ -63,7 +63,7 @@ namespace JuryApp.Droid.Localization
 		{
 			// Forms.Context is an Activity here. FinishAffinity closes it and every activity below
 			// it in the same task.
-			var context = (Activity)Forms.Context as Activity;
+			var context = (Activity)Forms.Context;
 
 			context.FinishAffinity();
 		}

@@ -28,17 +28,17 @@ class JurySearchBarRenderer : SearchBarRenderer
                     var searchView = (SearchView)Control;
                     // These SearchView parts have no public accessor, so they are found by their
                     // platform id names.
-                    var plateId = ((SearchView)Control).Context.Resources.GetIdentifier("android:id/search_plate", null, null);
+                    var plateId = searchView.Context.Resources.GetIdentifier("android:id/search_plate", null, null);
                     var searchPlate = searchView.FindViewById(plateId);
 
-                    var searchIcon = (ImageView)((SearchView)Control).FindViewById(((SearchView)Control).Resources.GetIdentifier("android:id/search_mag_icon", null, null));
+                    var searchIcon = (ImageView)searchView.FindViewById(searchView.Resources.GetIdentifier("android:id/search_mag_icon", null, null));
                     searchIcon.SetImageResource(Resource.Drawable.icon_seach);
 
                     // The plate's own background is its underline (an alpha mask); SrcIn paints it in
                     // SearchBarLineColor, so Transparent hides it. Mutate keeps the tint to this bar.
                     searchPlate.Background.Mutate().SetColorFilter(searchbarLineColor.ToAndroid(), PorterDuff.Mode.SrcIn);
 
-                    var closebtnId = ((SearchView)Control).Context.Resources.GetIdentifier("android:id/search_close_btn", null, null);
+                    var closebtnId = searchView.Context.Resources.GetIdentifier("android:id/search_close_btn", null, null);
                     var btnX = searchView.FindViewById(closebtnId);
                     // The close button clears the text. When SearchOnCancelClick is set, it also
                     // runs SearchCommand, so the empty query is searched.
