@@ -17,17 +17,15 @@ namespace JuryApp.Droid.DataHelper
             // The activity on screen, which MainActivity registers; the application context is never one.
             var context = CrossCurrentActivity.Current.Activity;
 
-            // Hides the keyboard provided that the context is the actual UI activity
             var inputMethodManager = context?.GetSystemService(Context.InputMethodService) as InputMethodManager;
             // Does nothing while no Activity is current.
-            if (inputMethodManager != null && context is Activity)
+            if (inputMethodManager != null)
             {
-                var activity = context as Activity;
                 // With no focused view the token is null.
-                var token = activity.CurrentFocus?.WindowToken;
+                var token = context.CurrentFocus?.WindowToken;
                 inputMethodManager.HideSoftInputFromWindow(token, HideSoftInputFlags.None);
 
-                activity.Window.DecorView.ClearFocus();
+                context.Window.DecorView.ClearFocus();
             }
         }
     }

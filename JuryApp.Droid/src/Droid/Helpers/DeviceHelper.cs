@@ -39,9 +39,7 @@ namespace JuryApp.Droid.Helpers
 
         public string GetFirebaseToken()
         {
-            string token = String.Empty;
-
-            return token;
+            return String.Empty;
         }
 
         public void QuitApp()
@@ -71,9 +69,7 @@ namespace JuryApp.Droid.Helpers
 
         public System.Uri OpenMap(string lat, string lon)
         {
-            Uri uri = null;
-
-            return uri;
+            return null;
         }
     }
 }

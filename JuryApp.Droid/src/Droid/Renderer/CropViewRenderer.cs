@@ -43,8 +43,6 @@ namespace JuryApp.Droid.Renderer
 
                 var mainLayout = new StackLayout();
                 mainLayout.Children.Add(scrollView);
-               
-                var mainMenu = mainLayout;
 
                 var button = new Xamarin.Forms.Button { Text = "Finished" };
                 button.Clicked += (sender, ex) =>
@@ -65,8 +63,8 @@ namespace JuryApp.Droid.Renderer
                     page.Navigation.PopModalAsync();
                 };
 
-                mainMenu.Children.Add(button);
-                page.Content = mainMenu;
+                mainLayout.Children.Add(button);
+                page.Content = mainLayout;
 
             }
         }

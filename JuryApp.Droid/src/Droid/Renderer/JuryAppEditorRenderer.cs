@@ -31,7 +31,6 @@ namespace JuryApp.Droid.Renderer
 		        Control.SetBackgroundColor(global::Android.Graphics.Color.Transparent);
 		        Control.Hint = view.Placeholder;
 
-		        Color placecolor = view.PlaceholderColor;
 		        Control.SetHintTextColor((!view.PlaceholderColor.Equals(Color.Default) ? view.PlaceholderColor : Element.TextColor).ToAndroid());
 
 		        Control.SetTextColor(Element.TextColor.ToAndroid());
@@ -42,12 +41,11 @@ namespace JuryApp.Droid.Renderer
             // Scroll setup runs only when the renderer gets its first element.
             if (e.OldElement == null)
             {
-                var control = Control;
-                control.OverScrollMode = OverScrollMode.Always;
-                control.ScrollBarStyle = ScrollbarStyles.InsideInset;
+                Control.OverScrollMode = OverScrollMode.Always;
+                Control.ScrollBarStyle = ScrollbarStyles.InsideInset;
                 // The listener keeps parents from taking the drag, so the editor's own content
                 // scrolls.
-                control.SetOnTouchListener(new DroidTouchListener());
+                Control.SetOnTouchListener(new DroidTouchListener());
 
                 Control.VerticalScrollBarEnabled = true;
                 Control.MovementMethod = global::Android.Text.Method.ScrollingMovementMethod.Instance;

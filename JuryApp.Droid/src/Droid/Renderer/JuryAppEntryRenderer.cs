@@ -40,7 +40,6 @@ namespace JuryApp.Droid.Renderer
 				// Assumes the element is a JuryAppEntry; any other Entry makes the cast null and
 				// the next lines throw.
 				JuryAppEntry entryExt = e.NewElement as JuryAppEntry;
-				Color placecolor = entryExt.PlaceholderColor;
 				// This overrides the LightGray hint set above. When PlaceholderColor is Default,
 				// the hint takes the text color instead.
 				Control.SetHintTextColor((!entryExt.PlaceholderColor.Equals(Color.Default) ? entryExt.PlaceholderColor : Element.TextColor).ToAndroid());

@@ -16,7 +16,6 @@ namespace JuryApp.Droid.Renderer
         protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
         {
             base.OnElementChanged(e);
-			var element = Element as JuryAppListView;
             // A transparent selector and cache hint mean tapped or scrolling rows show no
             // highlight or backdrop colour.
             Control.SetSelector(Android.Resource.Color.Transparent);

@@ -19,7 +19,6 @@ namespace JuryApp.Droid.Renderer
             base.OnElementChanged(e);
             if (Control != null && Element != null)
             {
-                var element = Element;
                 // The native background and underline are removed, and zero padding aligns the
                 // text flush with its surrounding layout.
                 Control.SetBackgroundColor(global::Android.Graphics.Color.Transparent);

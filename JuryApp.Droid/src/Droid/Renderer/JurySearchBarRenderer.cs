@@ -20,8 +20,7 @@ class JurySearchBarRenderer : SearchBarRenderer
             base.OnElementChanged(e);
             if (Control != null)
             {
-                var element = e.NewElement;
-                var searchBar = element as JurySearchBar;
+                var searchBar = e.NewElement as JurySearchBar;
                 if (searchBar != null)
                 {
                     var searchbarLineColor = searchBar.SearchBarLineColor;
