@@ -115,9 +115,9 @@ namespace JuryApp.Droid
                 }
                 else if (appNavigationPage.CurrentPage is BaseView)
                 {
-                    if (appNavigationPage.CurrentPage is BaseView baseView2)
+                    if (appNavigationPage.CurrentPage is BaseView baseView)
                     {
-                        baseView2.HandlingPushMessages(push.NotificationType, push);
+                        baseView.HandlingPushMessages(push.NotificationType, push);
                     }
                 }
             }

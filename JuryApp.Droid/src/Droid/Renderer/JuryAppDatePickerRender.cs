@@ -23,16 +23,16 @@ namespace JuryApp.Droid.Renderer
                 // This runs on every property change, before the switch. Date is shown as 23:59 of
                 // the chosen day.
                 var date = element.Date;
-                var datetext = date.AddHours(23).AddMinutes(59);
-                element.Date = datetext;
+                var endOfDay = date.AddHours(23).AddMinutes(59);
+                element.Date = endOfDay;
                 switch (e.PropertyName)
                 {
                     case "Date":
                         // In an en-US culture this reads as the date, followed by " at 11:59 PM".
-                        Control.Text = datetext.ToString("MMM dd yyyy") + " at " + datetext.ToString("hh:mm tt");
+                        Control.Text = endOfDay.ToString("MMM dd yyyy") + " at " + endOfDay.ToString("hh:mm tt");
                         Control.SetTextColor(element.TextColor.ToAndroid());
                         // Date keeps midnight (DatePicker drops the time), so Text takes the 23:59 too.
-                        element.Text = datetext.ToString("MMM dd yyyy") + " at " + datetext.ToString("hh:mm tt");
+                        element.Text = endOfDay.ToString("MMM dd yyyy") + " at " + endOfDay.ToString("hh:mm tt");
                         break;
                     case "IsFocused":
                         // A date on the same day as MinimumDate counts as unset and clears Text.
