@@ -10,7 +10,7 @@ namespace JuryApp.Views
     /// </summary>
     public partial class CaseDetails : JuryApp.Views.Base.JuryBasePage
     {
-        sealed partial class ao
+        sealed partial class RetributionItemTemplate
         {
             internal object[] parentValues;
 

@@ -31,7 +31,7 @@ namespace JuryApp.Views
             DocumentsCollectionView.ItemTemplate = CreateDocumentTemplate();
             BindableLayout.SetItemTemplate(PlaintiffJurorsLayout, CreateJurorChipTemplate());
             BindableLayout.SetItemTemplate(DefendantJurorsLayout, CreateSpacedJurorChipTemplate());
-            BindableLayout.SetItemTemplate(RetributionsLayout, new DataTemplate(new ao { parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(RetributionsLayout, new DataTemplate(new RetributionItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
             // The view model is created after InitializeComponent so the XAML elements exist
             // before binding.
             _caseDetailsViewModel = new CaseDetailsViewModel(this, caseDetail, caseId);
