@@ -70,11 +70,11 @@ namespace JuryApp.Controls
                     // to 1.
                     var defendantVotes = totalVotes - plaintiffVotes;
 
-                    float plaintiffPercentageAsDouble = (float)plaintiffVotes / totalVotes;
+                    float plaintiffPercentage = (float)plaintiffVotes / totalVotes;
 
-                    float defendantPercentageAsDouble = (float)defendantVotes / totalVotes;
+                    float defendantPercentage = (float)defendantVotes / totalVotes;
 
-                    SetColumnWidthAsPerVote(control, plaintiffPercentageAsDouble, defendantPercentageAsDouble);
+                    SetColumnWidthAsPerVote(control, plaintiffPercentage, defendantPercentage);
 
                     control.IsVisible = true;
 
@@ -92,19 +92,19 @@ namespace JuryApp.Controls
         {
             try
             {
-                double anyPercentage = plaintiffPercentage;
-                var theOtherPercentage = 1 - anyPercentage;
+                double plaintiffWidth = plaintiffPercentage;
+                var defendantWidth = 1 - plaintiffWidth;
                 // Star widths are proportional; e.g. 3 of 4 votes gives 0.75* and 0.25*, a 3:1
                 // split. A zero share keeps that column at 0*.
                 if (plaintiffPercentage > 0)
                 {
-                    control.GridPercentage.ColumnDefinitions[0].Width = new GridLength(anyPercentage, GridUnitType.Star);
-                    control.GridPercentage.ColumnDefinitions[1].Width = new GridLength(theOtherPercentage, GridUnitType.Star);
+                    control.GridPercentage.ColumnDefinitions[0].Width = new GridLength(plaintiffWidth, GridUnitType.Star);
+                    control.GridPercentage.ColumnDefinitions[1].Width = new GridLength(defendantWidth, GridUnitType.Star);
                 }
                 else
                 {
-                    control.GridPercentage.ColumnDefinitions[1].Width = new GridLength(theOtherPercentage, GridUnitType.Star);
-                    control.GridPercentage.ColumnDefinitions[0].Width = new GridLength(anyPercentage, GridUnitType.Star);
+                    control.GridPercentage.ColumnDefinitions[1].Width = new GridLength(defendantWidth, GridUnitType.Star);
+                    control.GridPercentage.ColumnDefinitions[0].Width = new GridLength(plaintiffWidth, GridUnitType.Star);
                 }
 
                 // "0.#" keeps at most one decimal: 2 of 3 votes shows 66.7%, 1 of 2 shows 50%.

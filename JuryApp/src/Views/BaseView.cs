@@ -241,21 +241,21 @@ namespace JuryApp.Views
         {
             var extension = System.IO.Path.GetExtension(filePath);
 
-            var flagIndex = extension?.IndexOf("?");
-            if (flagIndex > 1)
+            var queryIndex = extension?.IndexOf("?");
+            if (queryIndex > 1)
             {
-                extension = extension.Substring(0, flagIndex.Value);
+                extension = extension.Substring(0, queryIndex.Value);
             }
 
             var canOpen = await Launcher.CanOpenAsync(filePath);
             if (canOpen)
             {
-                string appationaFilePath = filePath;
+                string filePathToOpen = filePath;
                 if (extension?.Contains("doc") == true)
                 {
-                    appationaFilePath = string.Format("{0}{1}", "https://drive.google.com/viewerng/viewer?embedded=true&url=", System.Web.HttpUtility.UrlEncode(appationaFilePath));
+                    filePathToOpen = string.Format("{0}{1}", "https://drive.google.com/viewerng/viewer?embedded=true&url=", System.Web.HttpUtility.UrlEncode(filePathToOpen));
                 }
-                await Launcher.OpenAsync(appationaFilePath);
+                await Launcher.OpenAsync(filePathToOpen);
             }
             else
             {
@@ -466,8 +466,8 @@ namespace JuryApp.Views
             var navigation = Application.Current.MainPage as NavigationPage;
             if (navigation.CurrentPage is BaseView && (navigation.CurrentPage as BaseView).GetType() == typeof(AddCase))
             {
-                var currentClass = BindingContext as AddEditCaseViewModel;
-                currentClass?.RefreshCase(_pushData.CaseId);
+                var currentViewModel = BindingContext as AddEditCaseViewModel;
+                currentViewModel?.RefreshCase(_pushData.CaseId);
             }
             else
             {
@@ -481,8 +481,8 @@ namespace JuryApp.Views
             var navigation = Application.Current.MainPage as NavigationPage;
             if (navigation.CurrentPage is BaseView && (navigation.CurrentPage as BaseView).GetType() == typeof(CaseDetails))
             {
-                var currentClass = BindingContext as CaseDetailsViewModel;
-                currentClass?.RefreshCaseDetails(_pushData.CaseId);
+                var currentViewModel = BindingContext as CaseDetailsViewModel;
+                currentViewModel?.RefreshCaseDetails(_pushData.CaseId);
             }
             else
             {
@@ -497,9 +497,9 @@ namespace JuryApp.Views
             var navigation = Application.Current.MainPage as NavigationPage;
             if (navigation.CurrentPage is BaseView && (navigation.CurrentPage as BaseView).GetType() == typeof(Clarification))
             {
-                var currentClass = BindingContext as ClarificationViewModel;
+                var currentViewModel = BindingContext as ClarificationViewModel;
 
-                currentClass?.RefreshClarifications(_pushData.CaseId);
+                currentViewModel?.RefreshClarifications(_pushData.CaseId);
             }
             else
             {

@@ -20,11 +20,11 @@ namespace JuryApp.Views
             // The random query value changes the URL on each visit, e.g. policy.html?1234, so a
             // cached copy is less likely to be shown.
             Random rnd = new Random();
-            var r = rnd.Next(10, 5000);
+            var randomQuery = rnd.Next(10, 5000);
             if ((bool)isPrivacyPage)
-                webviewPrivacyAndTerms.Source = "https://jury-portal.example/policy.html?" + r;
+                webviewPrivacyAndTerms.Source = "https://jury-portal.example/policy.html?" + randomQuery;
             else
-                webviewPrivacyAndTerms.Source = "https://jury-portal.example/terms.html?" + r;
+                webviewPrivacyAndTerms.Source = "https://jury-portal.example/terms.html?" + randomQuery;
         }
 
         /// <summary>

@@ -99,15 +99,15 @@ namespace JuryApp.Views
                         // non-granted result falls through to the camera check below.
                         if (camStatus == PermissionStatus.Denied)
                         {
-                            var title = AppResources.Settings;
-                            var question = AppResources.MaybeLater;
+                            var settingsButton = AppResources.Settings;
+                            var laterButton = AppResources.MaybeLater;
                             // iOS opens the app's own settings page through the "app-settings:"
                             // URI, and after that alert the flow still goes on to the camera check
                             // instead of returning.
                             if (Device.RuntimePlatform == "iOS")
                             {
-                                var response1 = await Application.Current.MainPage.DisplayAlert(AppResources.CamaraPermission,AppResources.CamaraPermissionMessage,title,question);
-                                if (response1)
+                                var openSettings = await Application.Current.MainPage.DisplayAlert(AppResources.CamaraPermission,AppResources.CamaraPermissionMessage,settingsButton,laterButton);
+                                if (openSettings)
                                 {
                                     await Launcher.OpenAsync(new Uri("app-settings:"));
                                 }
@@ -116,8 +116,8 @@ namespace JuryApp.Views
                             {
                                 // MainPage may be null here, so the alert task is null-checked
                                 // before it is awaited.
-                                var response1 = Application.Current?.MainPage?.DisplayAlert(AppResources.CamaraPermission,AppResources.CamaraPermissionMessage, title,question);
-                                if (response1 != null && await response1) CrossPermissions.Current.OpenAppSettings();
+                                var settingsAlert = Application.Current?.MainPage?.DisplayAlert(AppResources.CamaraPermission,AppResources.CamaraPermissionMessage, settingsButton,laterButton);
+                                if (settingsAlert != null && await settingsAlert) CrossPermissions.Current.OpenAppSettings();
                                 return;
                             }
                         }
@@ -147,10 +147,10 @@ namespace JuryApp.Views
                     // sent to settings instead.
                     if (statusGalleryPermission == PermissionStatus.Denied)
                     {
-                        var title = AppResources.Settings;
-                        var question = AppResources.MaybeLater;
-                        var response1 = Application.Current?.MainPage?.DisplayAlert(AppResources.GalleryPermission,AppResources.GalleryPermissionMessage,title,question);
-                        if (response1 != null && await response1) CrossPermissions.Current.OpenAppSettings();
+                        var settingsButton = AppResources.Settings;
+                        var laterButton = AppResources.MaybeLater;
+                        var settingsAlert = Application.Current?.MainPage?.DisplayAlert(AppResources.GalleryPermission,AppResources.GalleryPermissionMessage,settingsButton,laterButton);
+                        if (settingsAlert != null && await settingsAlert) CrossPermissions.Current.OpenAppSettings();
                         return;
                     }
 
