@@ -209,8 +209,7 @@ namespace JuryApp.Views
             // ID. It is passed to the popup as a contact to leave out of the list.
             if (!_addEditCaseViewModel.Case.DefendantID.HasValue && !string.IsNullOrWhiteSpace(_addEditCaseViewModel.Case.DefendantMobile))
             {
-                PhoneContact preferreDefendant = new PhoneContact() { PhoneContactName = _addEditCaseViewModel.Case.DefendantName, PhoneContactNumber = _addEditCaseViewModel.Case.DefendantMobile };
-                phoneContactsToAvoid.Add(preferreDefendant);
+                phoneContactsToAvoid.Add(new PhoneContact() { PhoneContactName = _addEditCaseViewModel.Case.DefendantName, PhoneContactNumber = _addEditCaseViewModel.Case.DefendantMobile });
             }
             // The 1 passed here, next to the list of contacts to avoid, is handed to
             // PhoneContactsSelectionPopUp as is.
@@ -332,10 +331,8 @@ namespace JuryApp.Views
         /// <param name="args">The args</param>
         public async void Handle_DocumentPicker(object sender, EventArgs args)
         {
-            string[] filetype = null;
             // These are MIME patterns that CrossFilePicker uses to limit what can be picked.
-            filetype = new[] { "application/pdf", "application/msword", "text/*", "video/*", "image/*", "movie/*", "application/vnd.openxmlformats-officedocument.wordprocessingml.document" };
-            await PickAndShowFile(filetype);
+            await PickAndShowFile(new[] { "application/pdf", "application/msword", "text/*", "video/*", "image/*", "movie/*", "application/vnd.openxmlformats-officedocument.wordprocessingml.document" });
         }
 
         public void OnPhoneContactsSelected(List<PhoneContact> phoneContacts)

@@ -156,7 +156,7 @@ namespace JuryApp.Views
                 // viewer, with the path URL-encoded into its url parameter.
                 if (extension?.Contains("doc") ?? false)
                 {
-                    filePathToOpen = $"{"https://drive.google.com/viewerng/viewer?embedded=true&url="}{HttpUtility.UrlEncode(filePathToOpen)}";
+                    filePathToOpen = $"https://drive.google.com/viewerng/viewer?embedded=true&url={HttpUtility.UrlEncode(filePathToOpen)}";
                 }
 
                 await Launcher.OpenAsync(filePathToOpen);

@@ -113,8 +113,7 @@ namespace JuryApp.Views
         {
             for (int i = Navigation.NavigationStack.Count - 2; i >= 1; i--)
             {
-                var toRemove = Navigation.NavigationStack[i];
-                Navigation.RemovePage(toRemove);
+                Navigation.RemovePage(Navigation.NavigationStack[i]);
             }
         }
 
@@ -166,8 +165,7 @@ namespace JuryApp.Views
                             return Navigation.PushAsync(new CaseDetails(caseObj), animated);
                         else if (parameter is int)
                         {
-                            var caseId = (int)parameter;
-                            return Navigation.PushAsync(new CaseDetails(caseId), animated);
+                            return Navigation.PushAsync(new CaseDetails((int)parameter), animated);
                         }
                         else
                         {
@@ -233,8 +231,7 @@ namespace JuryApp.Views
 
         public async Task<string> ShowActionSheet(string title, string cancel, string destructions, params string[] buttons)
         {
-            var result = await DisplayActionSheet(title, cancel, destructions, buttons);
-            return result;
+            return await DisplayActionSheet(title, cancel, destructions, buttons);
         }
 
         public async Task OpenDocument(string filePath)
@@ -247,13 +244,12 @@ namespace JuryApp.Views
                 extension = extension.Substring(0, queryIndex.Value);
             }
 
-            var canOpen = await Launcher.CanOpenAsync(filePath);
-            if (canOpen)
+            if (await Launcher.CanOpenAsync(filePath))
             {
                 string filePathToOpen = filePath;
                 if (extension?.Contains("doc") == true)
                 {
-                    filePathToOpen = string.Format("{0}{1}", "https://drive.google.com/viewerng/viewer?embedded=true&url=", System.Web.HttpUtility.UrlEncode(filePathToOpen));
+                    filePathToOpen = "https://drive.google.com/viewerng/viewer?embedded=true&url=" + System.Web.HttpUtility.UrlEncode(filePathToOpen);
                 }
                 await Launcher.OpenAsync(filePathToOpen);
             }

@@ -27,7 +27,7 @@ namespace JuryApp.Views
                 Margin = new Thickness(4d, 0d, 0d, 0d),
                 Aspect = Aspect.AspectFit,
                 HorizontalOptions = LayoutOptions.Start,
-                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("icn_group"),
+                Source = "icn_group",
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
 
@@ -86,7 +86,7 @@ namespace JuryApp.Views
                 Margin = margin,
                 Aspect = Aspect.AspectFit,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
-                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString(icon),
+                Source = icon,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
             Grid.SetRow(image, 0);

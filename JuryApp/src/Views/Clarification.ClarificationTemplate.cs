@@ -147,7 +147,7 @@ namespace JuryApp.Views
             plaintiffEditor.AutoSize = EditorAutoSizeOption.TextChanges;
             plaintiffEditor.Keyboard = Keyboard.Text;
             plaintiffEditor.SetValue(JuryAppEditor.PlaceholderProperty, AppResources.TypeComments);
-            plaintiffEditor.SetValue(JuryAppEditor.PlaceholderColorProperty, (Color)FindStaticResource("PlaceHolderTextColor"));
+            plaintiffEditor.SetValue(JuryAppEditor.PlaceholderColorProperty, FindStaticResource("PlaceHolderTextColor"));
             plaintiffEditor.Style = (Style)FindStaticResource("RegularEditorStyle");
             // The binding mode is left at the Editor default, so typed text flows back into
             // PlaintiffEntry. That is the text the send command works with.
@@ -260,7 +260,7 @@ namespace JuryApp.Views
             defendantEditor.AutoSize = EditorAutoSizeOption.TextChanges;
             defendantEditor.Keyboard = Keyboard.Text;
             defendantEditor.SetValue(JuryAppEditor.PlaceholderProperty, AppResources.TypeComments);
-            defendantEditor.SetValue(JuryAppEditor.PlaceholderColorProperty, (Color)FindStaticResource("PlaceHolderTextColor"));
+            defendantEditor.SetValue(JuryAppEditor.PlaceholderColorProperty, FindStaticResource("PlaceHolderTextColor"));
             defendantEditor.Style = (Style)FindStaticResource("RegularEditorStyle");
             defendantEditor.SetBinding(Editor.TextProperty, new Binding("DefendantEntry"));
             EditorMaxLengthValidator defendantValidator = new EditorMaxLengthValidator();

@@ -39,7 +39,6 @@ namespace JuryApp.Views
 				    break;
 			    swipeView = swipeView.Parent;
 		    }
-		    var clickedCase = new Case();
 		    ((Case) swipeView.BindingContext).IsOpened = true;
 	    }
 

@@ -86,9 +86,7 @@ namespace JuryApp.Views
                     if (alertTask == null)
                         return;
 
-                    var action = await alertTask;
-
-                    if (action == true)
+                    if (await alertTask)
                     {
                         CrossPermissions.Current.OpenAppSettings();
                     }

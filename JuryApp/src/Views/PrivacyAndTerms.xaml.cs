@@ -19,8 +19,7 @@ namespace JuryApp.Views
             BindingContext = _privacyAndTermsViewModel;
             // The random query value changes the URL on each visit, e.g. policy.html?1234, so a
             // cached copy is less likely to be shown.
-            Random rnd = new Random();
-            var randomQuery = rnd.Next(10, 5000);
+            var randomQuery = new Random().Next(10, 5000);
             if ((bool)isPrivacyPage)
                 webviewPrivacyAndTerms.Source = "https://jury-portal.example/policy.html?" + randomQuery;
             else

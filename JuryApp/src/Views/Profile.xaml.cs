@@ -132,13 +132,12 @@ namespace JuryApp.Views
                     // The loading flag stays set while the camera UI is open and is cleared on
                     // every later exit from this method, including the catch.
                     _profileViewModel.IsLoading = true;
-                    var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+                    _mediaFile = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
                     {
                         Directory = "temp",
                         Name = "test.jpg",
                         SaveMetaData = false,
                     });
-                    _mediaFile = file;
                 }
                 else if (response == AppResources.ChooseGallery)
                 {
@@ -184,11 +183,10 @@ namespace JuryApp.Views
                     }
 
                     _profileViewModel.IsLoading = true;
-                    var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                    _mediaFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                     {
                         SaveMetaData = false
                     });
-                    _mediaFile = file;
                 }
                 
                 // Reached after both branches and after a cancelled sheet; a cancelled capture or
@@ -203,10 +201,9 @@ namespace JuryApp.Views
                 var ms = new MemoryStream();
                 using (var stream = _mediaFile.GetStream())
                     stream.CopyTo(ms);
-                var photoByteArray = ms.ToArray();
                 // The 100 and 100 are passed to CropView together with the callbacks that run when
                 // cropping finishes or is cancelled.
-                await PushModalAsync(new CropView(photoByteArray, 100, 100, CropRefreshCallback, CancelCallBack));
+                await PushModalAsync(new CropView(ms.ToArray(), 100, 100, CropRefreshCallback, CancelCallBack));
                 _profileViewModel.IsLoading = false;
             }
             catch (Exception)
@@ -225,13 +222,11 @@ namespace JuryApp.Views
                 // taking parameters.
                 if (App.CroppedImage != null)
                 {
-                    var ms = new MemoryStream(App.CroppedImage);
-                    _profileViewModel.ProfileImageStream = ms.ToArray();
+                    _profileViewModel.ProfileImageStream = new MemoryStream(App.CroppedImage).ToArray();
                     // Only the last path segment is kept, so a name such as "a/b/c.jpg" becomes
                     // "c.jpg".
                     var splitValues = App.CroppedImageName.Split('/');
-                    var imageName = splitValues[splitValues.Length - 1];
-                    _profileViewModel.LocalImageUrl = imageName;
+                    _profileViewModel.LocalImageUrl = splitValues[splitValues.Length - 1];
                     // The factory builds a fresh stream on each call, so the image can be decoded
                     // again from the same bytes.
                     ProfileImage.Source = ImageSource.FromStream(() => new MemoryStream(App.CroppedImage));

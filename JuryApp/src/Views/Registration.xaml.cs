@@ -235,10 +235,9 @@ namespace JuryApp.Views
                 using (var stream = _mediaFile.GetStream())
                     stream.CopyTo(ms);
 
-                byte[] byteAry = ms.ToArray();
                 // The crop target is 100 by 100; the cropped bytes come back through
                 // App.CroppedImage in CropRefreshCallback.
-                await PushModalAsync(new CropView(byteAry, 100, 100, new Action(CropRefreshCallback), new Action(CancelCallBack)));
+                await PushModalAsync(new CropView(ms.ToArray(), 100, 100, CropRefreshCallback, CancelCallBack));
 
                 _registrationViewModel.IsLoading = false;
 
@@ -281,10 +280,9 @@ namespace JuryApp.Views
             if (croppedImage != null)
             {
 
-                System.IO.MemoryStream ms = new MemoryStream(croppedImage);
                 // Copying through a MemoryStream gives the view model its own array, separate from
                 // the caller's.
-                _registrationViewModel.ProfileImageStream = ms.ToArray();
+                _registrationViewModel.ProfileImageStream = new MemoryStream(croppedImage).ToArray();
 
                 // For social sign-in prefill no file is pending, so the URL becomes null.
                 _registrationViewModel.ProfileImageUrl = _mediaFile?.Path;
