@@ -1,3 +1,4 @@
+using JuryApp.Core.Common;
 using JuryApp.Core.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -63,7 +64,7 @@ namespace JuryApp.Controls
                         return;
                     }
 
-                    var plaintiffVotes = jurors.Where(v => v.VoteToUserRole == 1)
+                    var plaintiffVotes = jurors.Where(v => v.VoteToUserRole == (int)UserRoles.Plaintiff)
                         .Count();
 
                     // Any vote other than 1 counts for the defendant, so the two shares always sum

@@ -377,13 +377,13 @@ namespace JuryApp.Views
 
                     switch (_pushData.NotificationType)
                     {
-                        case 1:
-                        case 3:
-                        case 4:
-                        case 5:
-                        case 6:
-                        case 7:
-                        case 14:
+                        case (int)NotificationType.JurorPostedQuery_ToPlaintiff:
+                        case (int)NotificationType.DefendantReply_ToJuror:
+                        case (int)NotificationType.PlaintiffReply_ToJuror:
+                        case (int)NotificationType.JurorClarificationPosted_ToOtherJurors:
+                        case (int)NotificationType.PlaintiffClarificatioAdded_ToOtherJurors:
+                        case (int)NotificationType.DefendantClarificatioAdded_ToOtherJurors:
+                        case (int)NotificationType.JurorPostedQuery_ToDefendant:
                             if (isNavigationRequired)
                             {
                                 await NavigateToClarificationScreen(_pushData);
@@ -391,10 +391,10 @@ namespace JuryApp.Views
 
                             break;
 
-                        case 2:
-                        case 8:
-                        case 15:
-                        case 19:
+                        case (int)NotificationType.VotingCompleted_ToPlaintiff:
+                        case (int)NotificationType.VotingCompleted_ToJuror:
+                        case (int)NotificationType.VotingCompleted_ToDefendant:
+                        case (int)NotificationType.VotingCompleted_ToParticipants:
                             JuryAppSettings.SharedInstance.IsMyCaseRefreshRequired = true;
                             if (isNavigationRequired)
                             {
@@ -402,15 +402,15 @@ namespace JuryApp.Views
                             }
                             break;
 
-                        case 9:
-                        case 13:
+                        case (int)NotificationType.JurorAcceptInvitation_ToPlaintiff:
+                        case (int)NotificationType.NewCaseAdded_ToDefendant:
                         case 16:
-                        case 18:
-                        case 20:
-                        case 21:
-                        case 22:
-                        case 23:
-                        case 24:
+                        case (int)NotificationType.JurorAcceptInvitation_ToDefendant:
+                        case (int)NotificationType.VotingReminder_ToParticipants:
+                        case (int)NotificationType.JurorDeclainInvitation_ToPlaintiff:
+                        case (int)NotificationType.JurorDeclainInvitation_ToDefendant:
+                        case (int)NotificationType.PlaintiffEditCase:
+                        case (int)NotificationType.DefendantEditCase:
                             JuryAppSettings.SharedInstance.IsMyCaseRefreshRequired = true;
                             if (isNavigationRequired)
                             {
@@ -418,7 +418,7 @@ namespace JuryApp.Views
                             }
                             break;
 
-                        case 10:
+                        case (int)NotificationType.JurorInvitation_ToJuror:
                         case 12:
                             JuryAppSettings.SharedInstance.IsInvitationRefreshRequired = true;
                             if (isNavigationRequired)
@@ -427,8 +427,8 @@ namespace JuryApp.Views
                             }
                             break;
 
-                        case 11:
-                        case 17:
+                        case (int)NotificationType.CaseDeleted_ToJuror:
+                        case (int)NotificationType.CaseDeleted_ToDefendant:
                             JuryAppSettings.SharedInstance.IsMyCaseRefreshRequired = true;
                             if (isNavigationRequired)
                             {

@@ -104,7 +104,7 @@ namespace JuryApp.Views
                             // iOS opens the app's own settings page through the "app-settings:"
                             // URI, and after that alert the flow still goes on to the camera check
                             // instead of returning.
-                            if (Device.RuntimePlatform == "iOS")
+                            if (Device.RuntimePlatform == Device.iOS)
                             {
                                 var openSettings = await Application.Current.MainPage.DisplayAlert(AppResources.CamaraPermission,AppResources.CamaraPermissionMessage,settingsButton,laterButton);
                                 if (openSettings)
