@@ -119,11 +119,10 @@ namespace JuryApp.Views
 
             // Selected entries with no JurorId are turned back into PhoneContact items, so the
             // contact picker opens with them preselected.
-            var selectedJurorsWithoutWitnessList = _pickJurorPopUpViewModel.SelectedJurorList?.Where(j => !j.JurorId.HasValue)?.Select(s => new PhoneContact() { PhoneContactName = s.JurorUserName, PhoneContactNumber = s.Phone })?.ToList();
-            if (selectedJurorsWithoutWitnessList == null)
-                selectedJurorsWithoutWitnessList = new List<PhoneContact>();
+            var phoneContactsList = _pickJurorPopUpViewModel.SelectedJurorList?.Where(j => !j.JurorId.HasValue)?.Select(s => new PhoneContact() { PhoneContactName = s.JurorUserName, PhoneContactNumber = s.Phone })?.ToList();
+            if (phoneContactsList == null)
+                phoneContactsList = new List<PhoneContact>();
 
-            var phoneContactsList = selectedJurorsWithoutWitnessList;
             // Slots offered to the contact picker. Entries already taken from contacts are handed
             // back in and can be re-chosen there, so they are added back. Example: 5 allowed, 4
             // selected with 2 from contacts gives 5 - 4 + 2 = 3.
