@@ -199,10 +199,10 @@ namespace JuryApp.Views
             switch (pageEnum)
             {
                 case PageEnum.Home:
-                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new MenuDrawerMasterDetailPage());
+                    Application.Current.MainPage = new NavigationPage(new MenuDrawerMasterDetailPage());
                     break;
                 case PageEnum.Login:
-                    Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new Login());
+                    Application.Current.MainPage = new NavigationPage(new Login());
                     break;
 
             }

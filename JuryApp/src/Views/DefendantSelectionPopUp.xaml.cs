@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 namespace JuryApp.Views {
 	
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class DefendantSelectionPopup : global::JuryApp.Views.BasePopupView {
+	public partial class DefendantSelectionPopup : BasePopupView {
 		
 		#region Fields
 		

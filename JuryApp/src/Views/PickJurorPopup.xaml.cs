@@ -136,7 +136,7 @@ namespace JuryApp.Views
             }
 
             var phoneContactsSelectionPopUp = new PhoneContactsSelectionPopUp(phoneContactsList, leftNumberOfJurors, this);
-            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(phoneContactsSelectionPopUp);
+            await PopupNavigation.Instance.PushAsync(phoneContactsSelectionPopUp);
         }
 
         /// <summary>
