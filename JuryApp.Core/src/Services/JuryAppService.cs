@@ -732,7 +732,7 @@ namespace JuryApp.Core.Services
 
                     // Only participants with UserRole 3 become jurors; the other roles in the same
                     // list are dropped. A null JurorList gives an empty list.
-                    var jurorList = rawResponse.JurorList?.Where (j => j.UserRole == 3).Select (s => new Juror () {
+                    var jurorList = rawResponse.JurorList?.Where (j => j.UserRole == (int)UserRoles.Juror).Select (s => new Juror () {
                         JurorId = s.ParticipantId,
                         Email = s.Email,
                         Phone = s.Phone,
@@ -742,7 +742,7 @@ namespace JuryApp.Core.Services
                         AcceptsPublicCase = s.AcceptsPublicCase.GetValueOrDefault (),
                         JurorName = string.Format ("{0} {1}", s.FirstName, s.LastName),
                         InvitationStatus = GetInvitationStatus (s.InvitationStatus),
-                        IsInvitedByPlaintiff = s.InvitedByUserRole == 1,
+                        IsInvitedByPlaintiff = s.InvitedByUserRole == (int)UserRoles.Plaintiff,
                         VoteToUserRole = s.VoteToUserRole,
                         Retribution = s.Retribution
                     }).ToList () ?? new List<Juror> ();

@@ -2,6 +2,7 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
+using JuryApp.Core.Common;
 using JuryApp.Core.Models;
 using JuryApp.Core.Helpers;
 using JuryApp.Core.ResourceFiles;
@@ -373,7 +374,7 @@ namespace JuryApp.Core.Services
         private bool IsUnauthorizedAccessError(string responseData)
         {
             // Compares text, so ErrorCode given as the number 401 or the string "401" both match.
-            return 401.ToString().Equals(GetJsonProperty(responseData, "ErrorCode"));
+            return ((int)HttpResponseCode.Unauthorized).ToString().Equals(GetJsonProperty(responseData, "ErrorCode"));
         }
 
 		protected async Task<string> GetAuthMultipartUpload(string serviceName, DocumentUploadRequest documentData, bool authRequired = true, bool requireTokenRefresh = true)

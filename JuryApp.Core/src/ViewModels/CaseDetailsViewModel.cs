@@ -40,9 +40,9 @@ namespace JuryApp.Core.ViewModels
         /// Role 1 is taken as a plaintiff vote. Both vote flags are false when there is no
         /// logged-in user or no juror list.
         /// </summary>
-        public bool IsVotedPlaintiff => Case?.JurorList?.Any(j => j.JurorId == CurrentUserId && j.VoteToUserRole == 1) == true;
+        public bool IsVotedPlaintiff => Case?.JurorList?.Any(j => j.JurorId == CurrentUserId && j.VoteToUserRole == (int)UserRoles.Plaintiff) == true;
 
-        public bool IsVotedDefendant => Case?.JurorList?.Any(j => j.JurorId == CurrentUserId && j.VoteToUserRole == 2) == true;
+        public bool IsVotedDefendant => Case?.JurorList?.Any(j => j.JurorId == CurrentUserId && j.VoteToUserRole == (int)UserRoles.Defendant) == true;
 
         public string CurrentJurorRetribution => Case?.JurorList?.FirstOrDefault(j => j.JurorId == CurrentUserId)?.Retribution;
 

@@ -141,12 +141,12 @@ namespace JuryApp.Core.ViewModels
         private void InitCaseFilters()
         {
             _caseFilterList = new List<Filter>();
-            _caseFilterList.Add(new Filter(filterId: 0, filterName: AppResources.All, isSelected: true));
-            _caseFilterList.Add(new Filter(filterId: 1, filterName: AppResources.Ongoing, isSelected: false));
-            _caseFilterList.Add(new Filter(filterId: 2, filterName: AppResources.Past, isSelected: false));
-            _caseFilterList.Add(new Filter(filterId: 3, filterName: AppResources.Plaintiff, isSelected: false));
-            _caseFilterList.Add(new Filter(filterId: 4, filterName: AppResources.Defendant, isSelected: false));
-            _caseFilterList.Add(new Filter(filterId: 5, filterName: AppResources.Juror, isSelected: false));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.All, filterName: AppResources.All, isSelected: true));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.Ongoing, filterName: AppResources.Ongoing, isSelected: false));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.Past, filterName: AppResources.Past, isSelected: false));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.Plaintiff, filterName: AppResources.Plaintiff, isSelected: false));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.Defendant, filterName: AppResources.Defendant, isSelected: false));
+            _caseFilterList.Add(new Filter(filterId: (int)CaseFilters.Juror, filterName: AppResources.Juror, isSelected: false));
 
             _selectedCaseFilter = _caseFilterList.First();
         }
@@ -259,7 +259,7 @@ namespace JuryApp.Core.ViewModels
                 {
                     DisplayUserMessage(AppResources.NoSearchResults);
                 }
-                else if (_selectedCaseFilter.FilterId == 0)
+                else if (_selectedCaseFilter.FilterId == (int)CaseFilters.All)
                 {
                     DisplayUserMessage(AppResources.NoCasesPresent);
                 }
