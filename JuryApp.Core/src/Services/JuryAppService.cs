@@ -43,7 +43,6 @@ namespace JuryApp.Core.Services
 
             try {
                 RegisterRequest registerRequest = new RegisterRequest(user);
-                string jsonRequest = JsonConvert.SerializeObject (registerRequest);
                 var responseMessage = await GetPostAsyncResponse ("signup", registerRequest);
                 serviceResponse = JsonConvert.DeserializeObject<RegisterResponse> (responseMessage);
             } catch (Exception ex) {
@@ -86,8 +85,6 @@ namespace JuryApp.Core.Services
             ProfileUpdateResponse profileUpdateResponse = null;
 
             try {
-                var jsonRequest = JsonConvert.SerializeObject (new ProfileUpdateRequest (userData));
-
                 string responseMessage = await GetAuthPostAsyncResponse ("user/updateuser", new ProfileUpdateRequest (userData));
 
                 // A null reply leaves the result null, so callers must handle null as well as
@@ -781,7 +778,6 @@ namespace JuryApp.Core.Services
             UpdateTokenResponse updateTokenResponse = null;
 
             try {
-                var jsonRequest = JsonConvert.SerializeObject (new UpdateTokenRequest (token));
                 string responseMessage = await GetAuthPostAsyncResponse ("common/updateDevice", new UpdateTokenRequest (token));
 
                 // A null reply leaves the result null; callers must check for null before reading

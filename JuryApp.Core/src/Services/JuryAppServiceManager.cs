@@ -434,8 +434,7 @@ namespace JuryApp.Core.Services
 			catch (Exception e)
 			{
 				// Unlike CallRestApi, the raw exception message is passed back to the caller.
-				var msg = e.Message;
-				var errorResponce = new BaseResponse { Message = msg, Error = 1 };
+				var errorResponce = new BaseResponse { Message = e.Message, Error = 1 };
 				responseData = JsonConvert.SerializeObject(errorResponce);
 			}
 

@@ -561,8 +561,7 @@ namespace JuryApp.Core.ViewModels
                         {
                             // This mutates the same object saved below, so the image url must be
                             // set before SaveProfileDetails runs.
-                            var userData = signUpResponse.Data;
-                            userData.ImageDisplayUrl = this.ProfileImageUrl;
+                            signUpResponse.Data.ImageDisplayUrl = this.ProfileImageUrl;
                         }
 
                         // ...Save profile details to settings
