@@ -871,9 +871,9 @@ namespace JuryApp.Core.ViewModels
             // IsBusy themselves or have no guard.
             PrivateCaseSelectionChangedCommand = new Command(async () => await OnPrivateCaseSelectionChanged(), () => CanEditCase());
 
-            OnPlaintiffSelectedForVoteCommand = new Command(() => { OnSelectPlaintiff(UserRoles.Plaintiff); });
+            OnPlaintiffSelectedForVoteCommand = new Command(() => { OnSelectJurorVote(UserRoles.Plaintiff); });
 
-            OnDefendantSelectedForVoteCommand = new Command(() => { OnSelectPlaintiff(UserRoles.Defendant); });
+            OnDefendantSelectedForVoteCommand = new Command(() => { OnSelectJurorVote(UserRoles.Defendant); });
 
             EditCaseCommand = new Command(async () => { await ExecuteEditCaseCommand(); });
 
@@ -1303,7 +1303,7 @@ namespace JuryApp.Core.ViewModels
         /// This acts as a toggle. Tapping the side already selected clears the vote and returns
         /// early, so IsChangedValues is not set in that case.
         /// </summary>
-        private void OnSelectPlaintiff(UserRoles user)
+        private void OnSelectJurorVote(UserRoles user)
         {
             if (user == CurrentJurorVote)
             {

@@ -305,9 +305,9 @@ namespace JuryApp.Core.ViewModels
 			try
 			{
 				// True means the user confirmed logout. Cancelling only re-enables the command.
-				var isBackPressed = await Page.ShowConfirmAlert(AppResources.AppTitle, AppResources.LogoutAlert);
+				var isLogoutConfirmed = await Page.ShowConfirmAlert(AppResources.AppTitle, AppResources.LogoutAlert);
 
-				if (isBackPressed)
+				if (isLogoutConfirmed)
 				{
 					await JuryAppUtils.ClearLogInDetails();
 					// The start page is replaced on the main thread, after the stored login

@@ -249,8 +249,8 @@ namespace JuryApp.Core.ViewModels
                 _selectedDefendentId = defendant.DefendantId;
                 // Single throws if the passed defendant is not in the list, or if the list holds
                 // its id twice.
-                var currentlySelectedProductInList = this.DefendantListToShow.Single(x => x.DefendantId == this._selectedDefendant.DefendantId);
-                currentlySelectedProductInList.IsSelected = true;
+                var currentlySelectedDefendantInList = this.DefendantListToShow.Single(x => x.DefendantId == this._selectedDefendant.DefendantId);
+                currentlySelectedDefendantInList.IsSelected = true;
             }
         }
 
